@@ -1,0 +1,21 @@
+using System;
+using System.Configuration;
+
+namespace Melreza.Data.Generic.Configuration
+{
+    public class MelrezaGenericConfiguration
+    {
+        public static GenericSection GetConfiguration()
+        {
+            MelrezaGenericConfiguration o_config = new MelrezaGenericConfiguration();
+
+            GenericSection o_NativConfig = ConfigurationManager.GetSection("melreza/generic") as GenericSection;
+            if (o_NativConfig == null)
+            {
+                throw (new Exception("La section generic n'a pas été trouvé !"));
+            }
+            else
+                return o_NativConfig;
+        }
+    }
+}

@@ -1,0 +1,325 @@
+using Melreza.Data.Generic.Helper;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Data;
+
+namespace Melreza.Data.Generic.Services
+{
+    /// <summary>
+    /// Classe permetant la manipulation complete d'un ensemble de catégorie
+    /// </summary>
+    public class CategoryContents
+    {
+        private const string K_SECTION = "GENERIC";
+        GenericAttributeValueClass _contents;
+        Guid _externalId;
+        Guid _typeId;
+        /// <summary>
+        /// Liste des contenus de la catégorie
+        /// </summary>
+        public GenericAttributeValueClass Contents
+        {
+            get
+            {
+                return _contents;
+            }
+        }
+
+        #region Constructeur
+
+        /// <summary>
+        /// Instaciate un objet de type CategoryContent
+        /// </summary>
+        /// <param name="Category_Id">Identifiant unique servant pour la categorie</param>
+        /// <param name="Type_Id">Identifiant unique du type de la categorie</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        public CategoryContents(Guid Category_Id, Guid Type_Id, CultureInfo LanguageCode)
+        {
+            _contents = new CategoryContentCollection();
+            _externalId = Category_Id;
+            _typeId = Type_Id;
+            _contents =  GenericAttributeValueClass.GetAttributeValueForExternalObject(Category_Id, Type_Id, LanguageCode, K_SECTION);
+        }
+
+        /// <summary>
+        /// Instancie un objet de type CategoryContent
+        /// </summary>
+        /// <param name="CategoryId">Identifiant unique de la categorie</param>
+        /// <param name="TypeName">Nom de type de la categorie</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        public CategoryContents(Guid CategoryId, string TypeName, CultureInfo LanguageCode)
+        {
+            GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
+            if(_t.IsValid)
+            {
+                _contents = new CategoryContentCollection();
+                _externalId = CategoryId;
+                _typeId = (Guid)_t.Oid;
+                _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(CategoryId, _typeId, LanguageCode, K_SECTION);
+            }           
+        }
+
+        #endregion
+        /// <summary>
+        /// Retroune la liste des contenus de la cagotrie sous la forme d'un datatable
+        /// </summary>
+        /// <returns>Un datatable</returns>
+        public DataTable GetContents()
+        {
+            return Contents._o_Class;
+        }
+
+        /// <summary>
+        /// Retroune la valeur d'un content en fonction de son identifiant
+        /// </summary>
+        /// <param name="ContentId">Identifiant unique du content</param>
+        /// <returns>la valeur du content</returns>
+        public object GetContent(Guid ContentId)
+        {
+            GenericAttributeValue _at = new GenericAttributeValue(_contents);
+            _contents.GetObject(ContentId, _at);
+
+            if (_at.IsValid)
+            {
+                if(_at.DecimalValue.HasValue)
+                    return _at.DecimalValue;
+                else if(_at.DateTimeValue.HasValue)
+                    return _at.DateTimeValue;
+                else
+                    return _at.StringValue;
+            }
+
+            return null;
+        }
+
+
+        #region Methode statique
+
+        /// <summary>
+        /// Methode static permetant de recupere la valeur d'un content par son code
+        /// </summary>
+        /// <param name="CategoryId">Identifiant unique de la categorie</param>
+        /// <param name="Code">Code de l'objet content</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        /// <returns>Un datatable</returns>
+        public static DataTable GetContent(Guid CategoryId, string Code, CultureInfo LanguageCode)
+        {
+            return GenericAttributeValueClass.GetDataContentsForObject(CategoryId, Code, LanguageCode, K_SECTION);
+        }
+
+        /// <summary>
+        /// Methode static permetant de recupere la valeur d'un content par son identifiant
+        /// </summary>
+        /// <param name="CategoryId">Identifiant unique de la categorie</param>
+        /// <param name="ObjectId">Identifiant unique du content</param>
+        /// <param name="LanguageCode">Code de la language</param>
+        /// <returns>Un datatable</returns>
+        public static DataTable GetContent(Guid CategoryId, Guid ObjectId, CultureInfo LanguageCode)
+        {
+            return GenericAttributeValueClass.GetDataContentsForObject(ObjectId, LanguageCode, K_SECTION);
+        }
+ 
+        /// <summary>
+        /// Methode static qui recupere toutes les proprietes d'une categorie non vide
+        /// </summary>
+        /// <param name="CategoryId">Identifiant unique de la categorie</param>
+        /// <param name="TypeName">Nom du type de la categorie</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        /// <returns>Un datatable</returns>
+        public static DataTable GetContents(Guid CategoryId, string TypeName, CultureInfo LanguageCode)
+        {
+            GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
+            if (_t.IsValid)
+            {
+                return GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId,(Guid)_t.Oid, LanguageCode, K_SECTION);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Methode static qui recupere toutes les proprietes d'une categorie non vide
+        /// </summary>
+        /// <param name="CategoryId">Identifiant unique de la categorie</param>
+        /// <param name="TypeId">Identifiant unique du type</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        /// <returns>Un datatable</returns>
+        public static DataTable GetContents(Guid CategoryId, Guid TypeId, CultureInfo LanguageCode)
+        {
+            return GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId, TypeId, LanguageCode, K_SECTION);
+        }
+
+        /// <summary>
+        /// Methode static qui recupere une image en fonction de son id
+        /// </summary>
+        /// <param name="ImageId">Identifiant unique de l'image</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        /// <returns>Un datatable</returns>
+        public static DataTable GetImage(Guid ImageId, CultureInfo LanguageCode)
+        {
+            return GenericAttributeValueClass.GetDataContentsForObject(ImageId, LanguageCode, K_SECTION);
+        }
+        
+        /// <summary>
+        /// Methode static qui recupere les images d'une categorie
+        /// </summary>
+        /// <param name="CategoryId">Identifiant unique de la categorie</param>
+        /// <param name="TypeName">Nom de type de la categorie</param>
+        /// <param name="ImageAttributeName">Nom de la propriete contenant les images de la categorie</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        /// <returns>Un datatable</returns>
+        public static DataTable GetImages(Guid CategoryId, string TypeName, string ImageAttributeName, CultureInfo LanguageCode)
+        {
+            GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
+
+            if(_t.IsValid)
+            {
+                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId, (Guid)_t.Oid, LanguageCode, K_SECTION);
+                foreach (DataRow _dr in _dt.Rows)
+                {
+                    if (_dr["GAT_SL_NAME"].ToString() == ImageAttributeName)
+                    {
+                        string[] _tab = _dr["GAV_LL_VALUE"].ToString().Split(';');
+                        return GenericAttributeValueClass.GetDataContentsForObjects(_tab.ToList(), LanguageCode, K_SECTION);
+                    }
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Methode static qui recupere une ou plusieurs images d'une categorie
+        /// </summary>
+        /// <param name="CategoryIds">Liste d'identifiants unique de la categorie</param>
+        /// <param name="TypeName">Nom de type de la categorie</param>
+        /// <param name="ImageAttributeName">Nom de la propriete contenant les images de la categorie</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        /// <returns></returns>
+        public static DataTable GetImages(string[] CategoryIds, string TypeName, string ImageAttributeName, CultureInfo LanguageCode)
+        {
+            List<string> _tabs = new List<string>();
+            GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
+
+            if(_t.IsValid)
+            {
+                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryIds.ToList(), (Guid)_t.Oid, LanguageCode, K_SECTION);
+                
+                foreach(DataRow _dr in _dt.Rows)
+                {
+                    if (_dr["GAT_SL_NAME"].ToString() == ImageAttributeName)
+                    {
+                        string[] _tab = _dr["GAV_LL_VALUE"].ToString().Split(';');
+
+                        if(_tab.Length >0)
+                            _tabs = _tabs.Union(_tab.ToList()).ToList();
+                    }
+                }
+
+                if(_tabs.Count >0)
+                    return GenericAttributeValueClass.GetDataContentsForObjects(_tabs, LanguageCode, K_SECTION);
+            }
+            
+            return null;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Methode qui permet d'ajouter un content a une categorie
+        /// </summary>
+        /// <param name="ContentId">Identifiant unique du content</param>
+        /// <param name="Value">Valeur du content</param>
+        /// <param name="LanguageCode">Code de la langue</param>
+        public void AddContentToCategory(Guid ContentId, object Value, CultureInfo LanguageCode)
+        {
+            bool _b_contentAdded = false;
+
+            if (_contents != null)
+            {
+                foreach (GenericAttributeValue _at in _contents)
+                {
+                    if (_at.AttributeId.Value == ContentId)
+                    {
+                        _b_contentAdded = true;
+
+                        if (Value.GetType() == typeof(string))
+                            _at.StringValue = Value.ToString();
+                        else if (Value.GetType() == typeof(DateTime))
+                            _at.DateTimeValue = Convert.ToDateTime(Value);
+                        else
+                            _at.DecimalValue = Convert.ToDecimal(Value.ToString());
+
+                        _at.Save();
+
+                        break; //Une fois add pas besoin de refaire le tour
+
+                    }
+                }
+
+                if (!_b_contentAdded)
+                {
+                    if (_contents.Count > 0)
+                    {
+                        GenericAttributeValue _at = new GenericAttributeValue(_contents);
+                        GenericAttributeValue _athelper = new GenericAttributeValue(_contents);
+                        _contents.GetFirstObject(_athelper);
+
+                        _at.ObjectId = _athelper.ObjectId;
+                        _at.AttributeId = ContentId;
+
+                        if (Value.GetType() == typeof(string))
+                            _at.StringValue = Value.ToString();
+                        else if (Value.GetType() == typeof(DateTime))
+                            _at.DateTimeValue = Convert.ToDateTime(Value);
+                        else
+                            _at.DecimalValue = Convert.ToDecimal(Value.ToString());
+
+                        _at.Save();
+                    }
+                    else
+                    {
+                        GenericAttribute _genAt = new GenericAttribute(ContentId, K_SECTION);
+                        if (_genAt.IsValid)
+                        {
+                            GenericObject _genObj = new GenericObject(K_SECTION);
+                            _genObj.ExternalId = _externalId;
+                            _genObj.Code = _externalId.ToString();
+                            _genObj.DateCreated = DateTime.Now;
+                            _genObj.DateUpdated = DateTime.Now;
+                            _genObj.TypeId = _typeId;
+                            _genObj.Version = 1;
+                            if (Value.GetType() == typeof(string))
+                                _genObj.AddAttribute(ContentId, Value.ToString(), LanguageCode);
+                            else
+                                _genObj.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
+                            _genObj.Save();
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Methode qui permet de supprimer un content d'une categorie
+        /// </summary>
+        /// <param name="ContentId">Identifiant unique du content</param>
+        public void DeleteContentFromCategory(Guid ContentId)
+        {
+            if (_contents != null)
+            {
+                foreach (GenericAttributeValue _at in _contents)
+                {
+                    if (_at.AttributeId.Value == ContentId)
+                    {
+                        _at.Delete();
+                        _at.Save();
+                        break; //Une fois supprime pas besoin de refaire le tour
+                    }
+                }
+            }
+        }
+    }
+}
