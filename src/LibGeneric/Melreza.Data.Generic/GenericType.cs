@@ -513,8 +513,6 @@ namespace Melreza.Data.Generic
                             o_types_temp.Union(o_types);
                             o_types = o_types_temp;
                         }
-                        else
-                            break;
                     }
                     else
                         break;
