@@ -733,7 +733,7 @@ namespace Melreza.Data.Generic
 		{
 			if (this.Type.IsValid)
 			{
-				GenericPipelineType _c = new GenericPipelineType(this.Type.PipelinesType, new object[] { p_PipelineId, (Guid)this.Oid });
+				GenericPipelineType _c = new GenericPipelineType(this.Type.PipelinesType, new object[] { p_PipelineId, this.TypeId });
 				if (_c.IsValid)
 				{
 					GenericPipeline _p = new GenericPipeline(p_PipelineId, this.SectionName);

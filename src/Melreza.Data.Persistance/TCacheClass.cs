@@ -226,6 +226,18 @@ namespace Melreza.Data.Persistance
             return p_o_object._o_row != null;
         }
 
+        /// <summary>Objets encore liés à une ligne de la classe, y compris supprimée</summary>
+        internal List<TCacheObject> BoundObjects()
+        {
+            List<TCacheObject> o_objects = new List<TCacheObject>();
+            foreach (KeyValuePair<DataRow, TCacheObject> o_pair in _ht_objects)
+            {
+                if (o_pair.Value._o_row == o_pair.Key && o_pair.Key.Table == _o_Class && !o_objects.Contains(o_pair.Value))
+                    o_objects.Add(o_pair.Value);
+            }
+            return o_objects;
+        }
+
         /// <summary>Première ligne vivante dont les colonnes valent les valeurs données</summary>
         internal DataRow FindRow(IList p_o_columns, IList p_o_values)
         {

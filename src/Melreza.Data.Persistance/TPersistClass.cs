@@ -102,7 +102,7 @@ namespace Melreza.Data.Persistance
 
         #region Ecriture
         /// <summary>
-        /// Ecrit les lignes modifiées puis accepte les modifications
+        /// Ecrit les lignes modifiées et les composants des objets liés à ces lignes, puis accepte les modifications
         /// </summary>
         internal void SaveChanges(TDAL p_o_dal)
         {
@@ -110,6 +110,11 @@ namespace Melreza.Data.Persistance
                 return;
             foreach (DataRow o_row in _o_Class.Rows)
                 SaveRow(p_o_dal, o_row);
+            foreach (TCacheObject o_object in BoundObjects())
+            {
+                if (o_object is TPersistObject)
+                    ((TPersistObject)o_object).SaveComponents(p_o_dal);
+            }
             _o_Class.AcceptChanges();
         }
 

@@ -105,8 +105,16 @@ namespace Melreza.Data.Persistance
                 o_class.SaveRow(o_dal, _o_row);
                 _o_row.AcceptChanges();
             }
+            SaveComponents(o_dal);
+        }
+
+        /// <summary>
+        /// Ecrit les lignes modifiées des composants chargés (et celles des composants de leurs objets)
+        /// </summary>
+        internal void SaveComponents(TDAL p_o_dal)
+        {
             foreach (TPersistClass o_composant in _ht_composants.Values)
-                o_composant.SaveChanges(o_dal);
+                o_composant.SaveChanges(p_o_dal);
         }
         #endregion
     }
