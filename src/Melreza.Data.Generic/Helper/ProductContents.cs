@@ -280,6 +280,7 @@ namespace Melreza.Data.Generic.Helper
                         
                         _at.ObjectId = _athelper.ObjectId;
                         _at.AttributeId = ContentId;
+                        _at.Culture = LanguageCode;
 
                         if (Value.GetType() == typeof(string))
                             _at.StringValue = Value.ToString();

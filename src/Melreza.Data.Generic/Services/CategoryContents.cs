@@ -269,6 +269,7 @@ namespace Melreza.Data.Generic.Services
 
                         _at.ObjectId = _athelper.ObjectId;
                         _at.AttributeId = ContentId;
+                        _at.Culture = LanguageCode;
 
                         if (Value.GetType() == typeof(string))
                             _at.StringValue = Value.ToString();

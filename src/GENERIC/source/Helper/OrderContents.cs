@@ -90,6 +90,7 @@ namespace Melreza.Data.Generic.Helper
                         _contents.GetFirstObject(sampleCatAtt);
                         gav.ObjectId = sampleCatAtt.ObjectId;
                         gav.AttributeId = ContentId;
+                        gav.Culture = LanguageCode;
 
                         if (Value.GetType() == typeof(string))
                             gav.StringValue = Value.ToString();

@@ -155,6 +155,7 @@ namespace Melreza.Data.Generic.Services
             _contents.GetFirstObject(genericAttributeValue);
             newGenericAttributeValue.ObjectId = genericAttributeValue.ObjectId;
             newGenericAttributeValue.AttributeId = ContentId;
+            newGenericAttributeValue.Culture = LanguageCode;
             if (typeof(string) == Value.GetType())
               newGenericAttributeValue.StringValue = Value.ToString();
             else if (typeof(DateTime) == Value.GetType())

@@ -160,6 +160,7 @@ namespace Melreza.Data.Generic.Services
             GenericAttributeValue genericAttributeValue = _contents[0];
             newGenericAttributeValue.ObjectId = genericAttributeValue.ObjectId;
             newGenericAttributeValue.AttributeId = ContentId;
+            newGenericAttributeValue.Culture = LanguageCode;
             if (typeof(string) == Value.GetType())
               newGenericAttributeValue.StringValue = Value.ToString();
             else if (typeof(DateTime) == Value.GetType())
