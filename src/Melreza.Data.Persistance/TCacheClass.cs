@@ -114,7 +114,7 @@ namespace Melreza.Data.Persistance
         public bool GetFirstObject(TCacheObject p_o_object)
         {
             int i = 0;
-            while (i < Count && !IsLive(_o_Class.Rows[i]))
+            while (i < Count && !IsLive(i))
                 i++;
             return GetObject(i, p_o_object);
         }
@@ -232,7 +232,7 @@ namespace Melreza.Data.Persistance
             List<TCacheObject> o_objects = new List<TCacheObject>();
             foreach (KeyValuePair<DataRow, TCacheObject> o_pair in _ht_objects)
             {
-                if (o_pair.Value._o_row == o_pair.Key && o_pair.Key.Table == _o_Class && !o_objects.Contains(o_pair.Value))
+                if (o_pair.Value._o_row == o_pair.Key && o_pair.Key.Table == _o_Class)
                     o_objects.Add(o_pair.Value);
             }
             return o_objects;

@@ -125,13 +125,18 @@ namespace Melreza.Data.Persistance
         {
             Dictionary<string, object> o_values = new Dictionary<string, object>();
             List<string> o_columns = new List<string>();
+            List<string> o_parameters = new List<string>();
+            List<string> o_assignments = new List<string>();
             List<string> o_keys = new List<string>();
             if (p_o_row.RowState == DataRowState.Added || p_o_row.RowState == DataRowState.Modified)
             {
                 foreach (DataColumn o_column in _o_Class.Columns)
                 {
-                    o_values["@p" + o_columns.Count] = p_o_row[o_column];
+                    string s_parameter = "@p" + o_columns.Count;
+                    o_values[s_parameter] = p_o_row[o_column];
                     o_columns.Add(o_column.ColumnName);
+                    o_parameters.Add(s_parameter);
+                    o_assignments.Add(o_column.ColumnName + "=" + s_parameter);
                 }
             }
             if (p_o_row.RowState == DataRowState.Modified || p_o_row.RowState == DataRowState.Deleted)
@@ -147,26 +152,16 @@ namespace Melreza.Data.Persistance
             {
                 case DataRowState.Added:
                     p_o_dal.ExecuteNonQuery("INSERT INTO " + _s_table_name + " (" + string.Join(", ", o_columns)
-                        + ") VALUES (@p" + string.Join(", @p", Indexes(o_columns.Count)) + ")", o_values);
+                        + ") VALUES (" + string.Join(", ", o_parameters) + ")", o_values);
                     break;
                 case DataRowState.Modified:
-                    for (int i = 0; i < o_columns.Count; i++)
-                        o_columns[i] += "=@p" + i;
-                    p_o_dal.ExecuteNonQuery("UPDATE " + _s_table_name + " SET " + string.Join(", ", o_columns)
+                    p_o_dal.ExecuteNonQuery("UPDATE " + _s_table_name + " SET " + string.Join(", ", o_assignments)
                         + " WHERE " + string.Join(" AND ", o_keys), o_values);
                     break;
                 case DataRowState.Deleted:
                     p_o_dal.ExecuteNonQuery("DELETE FROM " + _s_table_name + " WHERE " + string.Join(" AND ", o_keys), o_values);
                     break;
             }
-        }
-
-        private static string[] Indexes(int p_i_count)
-        {
-            string[] o_indexes = new string[p_i_count];
-            for (int i = 0; i < p_i_count; i++)
-                o_indexes[i] = i.ToString();
-            return o_indexes;
         }
         #endregion
     }
