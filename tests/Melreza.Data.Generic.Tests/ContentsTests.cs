@@ -140,7 +140,9 @@ namespace Melreza.Data.Generic.Tests
             o_contents.DeleteContentFromCustomer(_data.Price.Oid);
 
             DataTable o_rows = new CustomerContents(o_customer, _data.Entity.Oid, Model.French).GetContents();
-            Assert.Equal(new List<string> { _data.ImageIds, "Dupont" }, Values(o_rows, "GAV_LL_VALUE"));
+            List<string> o_expected = new List<string> { _data.ImageIds, "Dupont" };
+            o_expected.Sort();
+            Assert.Equal(o_expected, Values(o_rows, "GAV_LL_VALUE"));
             Guid o_object = (Guid)o_rows.Rows[0]["GNO_OI_ID"];
             Assert.Equal(2, CustomerContents.GetContents(o_customer, "ENTITY", Model.French).Rows.Count);
             Assert.Equal(2, CustomerContents.GetContents(o_customer, _data.Entity.Oid, Model.French).Rows.Count);
