@@ -319,7 +319,7 @@ namespace Melreza.Data.Generic
 
             if (!string.IsNullOrEmpty(i_filter))
             {
-                sFilterOIDExt = "AND T_GENERICOBJECT_GNO.GNO_SL_CODE like '%" + EscapeSql(i_filter) + "%' ";
+                sFilterOIDExt = sFilterOIDExt + " AND T_GENERICOBJECT_GNO.GNO_SL_CODE like '%" + EscapeSql(i_filter) + "%' ";
             }
             
             
@@ -455,10 +455,10 @@ namespace Melreza.Data.Generic
                 {
                     iTypesOids += "'" + typeOid.ToString() + "',";
                 }
-                iTypesOids = iTypesOids.Remove(iTypesOids.Length-1,1);
+                iTypesOids = iTypesOids.TrimEnd(',');
 
                 // refaire la requete en enlevant les types hérités puisqu'ils ont été intégrés     
-                if (data.Rows.Count > 0)
+                if (data.Rows.Count > 0 && iTypesOids != string.Empty)
                 {
                     DataTable children = GetAllObjectsOidsByType(i_section, iTypesOids);
                     if (children.Rows.Count > 0)
@@ -470,6 +470,8 @@ namespace Melreza.Data.Generic
                     }
                     iTypesOids = "'"+type.Oid.ToString()+"'," + iTypesOids;
                 }
+                else if (data.Rows.Count > 0)
+                    iTypesOids = "'" + type.Oid.ToString() + "'";
             }
 
             return data;
@@ -480,10 +482,9 @@ namespace Melreza.Data.Generic
             GenericType type = new GenericType(i_typeOid, i_section);
             if (type.IsValid)
             {
-                if (!type.IsBaseType)
+                if (!type.IsBaseType && !pResult.Contains(type.Oid))
                 {
-                    if (!pResult.Contains(type.Oid))
-                        pResult.Add(type.Oid);
+                    pResult.Add(type.Oid);
                     GenericAttributeClass attributes;
                     attributes = type.GetAttributes(true);
                     foreach (GenericAttribute ga in attributes)
@@ -520,7 +521,7 @@ namespace Melreza.Data.Generic
                         {
                             iResult.Add(val);
                             retour = true;
-                            retour = GetAttributesOfObjectCascading(new Guid(val), iResult, i_section);
+                            GetAttributesOfObjectCascading(new Guid(val), iResult, i_section);
                         }
                     }
                 }

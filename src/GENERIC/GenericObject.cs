@@ -461,6 +461,8 @@ namespace Melreza.Data.Generic
 						if(!string.IsNullOrEmpty(v_object.StringValue))
 							v_object.StringValue += ";";
 					}
+					else
+						v_object.StringValue = string.Empty;
 					v_object.StringValue = v_object.StringValue + "'" +  i_value.Oid.ToString() + "'";
 				}
 			}
@@ -516,6 +518,8 @@ namespace Melreza.Data.Generic
 				GenericAttribute v_attribute = new GenericAttribute(i_AttributeOid, Class._s_section_name);
 				if(v_attribute.Cardinality == "0,n")
 				{
+					if (v_attribute.IsComposition)
+						this.LoadCompositions(false);
 					v_object.StringValue = v_object.StringValue.Replace(";" + i_DeletedValue, string.Empty);
 					v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue + ";", string.Empty);
 					v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue, string.Empty);
@@ -541,6 +545,8 @@ namespace Melreza.Data.Generic
 				{
 					if(v_attribute.Cardinality == "0,n")
 					{
+						if (v_attribute.IsComposition)
+							this.LoadCompositions(false);
 						v_object.StringValue = v_object.StringValue.Replace(";" + i_DeletedValue, string.Empty);
 						v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue + ";", string.Empty);
 						v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue, string.Empty);
@@ -757,7 +763,8 @@ namespace Melreza.Data.Generic
 		{
 			this.LoadClasses(false);
 			this.LoadAttributes(false);
-			this.LoadCompositions(false);
+			// les agrégats partagent le composant des compositions : s'ils ont été lus, recharger les compositions
+			this.LoadCompositions(m_Agregats != null);
 		}
 
 		/// <summary>

@@ -105,6 +105,70 @@ namespace Melreza.Data.Generic.Tests
         }
 
         [Fact]
+        public void ASingleReferenceIsReplacedNotAppended()
+        {
+            GenericType o_luthierType = Model.Type("LUTHIER");
+            GenericType o_violinType = Model.Type("VIOLIN");
+            GenericAttribute o_maker = Model.Attribute(o_violinType, "MAKER", o_luthierType);
+            GenericObject o_klotz = Model.Object(o_luthierType, "LUTH-KLOTZ");
+            GenericObject o_violin = Model.Object(o_violinType, "VLN-1");
+
+            o_violin.SetAttribute(o_maker.Oid, Model.Object(o_luthierType, "LUTH-AMATI"), Model.French);
+            o_violin.SetAttribute(o_maker.Oid, o_klotz, Model.French);
+            o_violin.Save();
+
+            GenericObject o_read = new GenericObject(o_violin.Oid, Section);
+            Assert.Equal("'" + o_klotz.Oid + "'", o_read.GetAttribute("MAKER", Model.French));
+            Assert.Equal(new List<string> { "LUTH-KLOTZ" }, Codes(o_read.Agregats));
+        }
+
+        [Fact]
+        public void DeleteRemovesCompositionsButNotAgregatsAlreadyRead()
+        {
+            GenericType o_caseType = Model.Type("CASE");
+            GenericType o_playerType = Model.Type("MUSICIAN");
+            GenericType o_violinType = Model.Type("LOANER");
+            GenericAttribute o_cases = Model.Attribute(o_violinType, "CASES", o_caseType, "0,n", true);
+            GenericAttribute o_player = Model.Attribute(o_violinType, "PLAYER", o_playerType);
+            GenericObject o_violin = Model.Object(o_violinType, "VLN-LOANER");
+            GenericObject o_case = Model.Object(o_caseType, "CASE-1");
+            GenericObject o_musician = Model.Object(o_playerType, "MUS-1");
+            o_violin.SetAttribute(o_cases.Oid, o_case, Model.French);
+            o_violin.SetAttribute(o_player.Oid, o_musician, Model.French);
+            o_violin.Save();
+
+            GenericObject o_read = new GenericObject(o_violin.Oid, Section);
+            Assert.Equal(1, o_read.Agregats.Count);
+            o_read.Delete();
+            o_read.Save();
+            Assert.True(new GenericObject(o_musician.Oid, Section).IsValid);
+            Assert.False(new GenericObject(o_case.Oid, Section).IsValid);
+            Assert.False(new GenericObject(o_violin.Oid, Section).IsValid);
+        }
+
+        [Fact]
+        public void DeletingAComposedValueOfAFreshObjectDeletesTheComposedObject()
+        {
+            GenericType o_stringType = Model.Type("GUT");
+            GenericType o_celloType = Model.Type("CELLO");
+            GenericAttribute o_strings = Model.Attribute(o_celloType, "STRINGS", o_stringType, "0,n", true);
+            GenericObject o_a = Model.Object(o_stringType, "STRING-A");
+            GenericObject o_d = Model.Object(o_stringType, "STRING-D");
+            GenericObject o_cello = Model.Object(o_celloType, "CELLO-1");
+            o_cello.SetAttribute(o_strings.Oid, GenericObjectClass.GetAllObjectsByType(Section, string.Empty, "GUT"), Model.French);
+            o_cello.Save();
+
+            GenericObject o_read = new GenericObject(o_cello.Oid, Section);
+            o_read.DeleteAttribute(o_strings.Oid, o_a.Oid.ToString(), Model.French);
+            o_read.Save();
+            o_read = new GenericObject(o_cello.Oid, Section);
+            o_read.DeleteAttribute("STRINGS", o_d.Oid, Model.French);
+            o_read.Save();
+            Assert.False(new GenericObject(o_a.Oid, Section).IsValid);
+            Assert.False(new GenericObject(o_d.Oid, Section).IsValid);
+        }
+
+        [Fact]
         public void ObjectIsAddedToAClassAndRemoved()
         {
             GenericClass o_shelf = Model.Class("SHELF");

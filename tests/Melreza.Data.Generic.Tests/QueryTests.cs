@@ -123,8 +123,33 @@ namespace Melreza.Data.Generic.Tests
             Assert.Equal(new ArrayList { _data.Person.Oid, _data.Address.Oid }, o_types);
 
             List<string> o_referenced = new List<string>();
-            GenericObjectClass.GetAttributesOfObjectCascading(_data.Alice.Oid, o_referenced, Section);
+            Assert.True(GenericObjectClass.GetAttributesOfObjectCascading(_data.Alice.Oid, o_referenced, Section));
             Assert.Equal(new List<string> { _data.Home.Oid.ToString() }, o_referenced);
+        }
+
+        [Fact]
+        public void ExternalIdAndCodeFiltersBothApply()
+        {
+            Assert.Equal(0, GenericObjectClass.GetObjectsByType(Section, _data.ExternalB.ToString(), "PERSON", "LIC").Count);
+        }
+
+        [Fact]
+        public void UserObjectsOfATypeReachingNoOtherTypeAreFound()
+        {
+            string s_types;
+            DataTable o_rows = GenericObjectClass.GetAllObjectsOidsByUserAndTypeCascading(out s_types, Section, "ADDRESS", _data.User.ToString(), 10);
+            Assert.Equal(new List<string> { "HOME" }, Codes(o_rows));
+            Assert.Equal("'" + _data.Address.Oid + "'", s_types);
+        }
+
+        [Fact]
+        public void ATypeReferringToItselfIsWalkedOnce()
+        {
+            GenericType o_node = Model.Type("NODE");
+            Model.Attribute(o_node, "PARENTNODE", o_node);
+            ArrayList o_types = new ArrayList();
+            GenericObjectClass.GetTypesCascading(o_types, o_node.Oid, Section);
+            Assert.Equal(new ArrayList { o_node.Oid }, o_types);
         }
 
         [Fact]
