@@ -13,7 +13,7 @@ namespace Melreza.Data.Generic.Tests
     public class ContentsData : Database
     {
         public readonly GenericType Entity;
-        public readonly GenericAttribute Name, Price, Launch, Stock, Images;
+        public readonly GenericAttribute Name, Price, Launch, Stock, Images, Paid;
         public readonly GenericObject Front, Back;
 
         public ContentsData()
@@ -27,6 +27,7 @@ namespace Melreza.Data.Generic.Tests
             Launch = Model.Attribute(Entity, "LAUNCH", Model.Type("DATE", null, true));
             Stock = Model.Attribute(Entity, "STOCK", Model.Type("INT", null, true));
             Images = Model.Attribute(Entity, "IMAGES", o_image, "0,n");
+            Paid = Model.Attribute(Entity, "PAID", Model.Type("BOOL", null, true));
             Front = Image("FRONT", "front.png");
             Back = Image("BACK", "back.png");
         }
@@ -194,6 +195,36 @@ namespace Melreza.Data.Generic.Tests
             Assert.Equal("Order_" + o_order, new GenericObject((Guid)o_rows.Rows[0]["GNO_OI_ID"], Database.Section).Code);
             Assert.Equal(new List<string> { "NAME", "STOCK" }, Values(OrderContents.GetContents(o_order, "ENTITY", Model.French), "GAT_SL_NAME"));
             Assert.Equal(2, OrderContents.GetContents(o_order, _data.Entity.Oid, Model.French).Rows.Count);
+        }
+
+        [Fact]
+        public void ADateIsStoredAsTheFirstValueByEachService()
+        {
+            Guid o_category = Guid.NewGuid(), o_product = Guid.NewGuid(), o_customer = Guid.NewGuid(), o_sale = Guid.NewGuid(), o_order = Guid.NewGuid();
+            new CategoryContents(o_category, "ENTITY", Model.French).AddContentToCategory(_data.Launch.Oid, Launch, Model.French);
+            new ProductContents(o_product, "ENTITY", Model.French).AddContentToProduct(_data.Launch.Oid, Launch, Model.French);
+            new CustomerContents(o_customer, "ENTITY", Model.French).AddContentToCustomer(_data.Launch.Oid, Launch, Model.French);
+            new SaleContents(o_sale, "ENTITY", Model.French).AddContentToSale(_data.Launch.Oid, Launch, Model.French);
+            new OrderContents(o_order, "ENTITY", Model.French).AddContentToOrder(_data.Launch.Oid, Launch, Model.French);
+
+            Assert.Equal(Launch, CategoryContents.GetContents(o_category, "ENTITY", Model.French).Rows[0]["GAV_DT_VALUE"]);
+            Assert.Equal(Launch, ProductContents.GetContents(o_product, "ENTITY", Model.French).Rows[0]["GAV_DT_VALUE"]);
+            Assert.Equal(Launch, CustomerContents.GetContents(o_customer, "ENTITY", Model.French).Rows[0]["GAV_DT_VALUE"]);
+            Assert.Equal(Launch, SaleContents.GetContents(o_sale, "ENTITY", Model.French).Rows[0]["GAV_DT_VALUE"]);
+            Assert.Equal(Launch, OrderContents.GetContents(o_order, "ENTITY", Model.French).Rows[0]["GAV_DT_VALUE"]);
+        }
+
+        [Fact]
+        public void AnOrderStoresABoolOrAnIntAsItsFirstValue()
+        {
+            Guid o_paid = Guid.NewGuid(), o_counted = Guid.NewGuid();
+            new OrderContents(o_paid, "ENTITY", Model.French).AddContentToOrder(_data.Paid.Oid, true, Model.French);
+            new OrderContents(o_counted, "ENTITY", Model.French).AddContentToOrder(_data.Stock.Oid, 7, Model.French);
+            new OrderContents(o_counted, "ENTITY", Model.French).AddContentToOrder(_data.Stock.Oid, 8, Model.French);
+
+            Assert.Equal(true, OrderContents.GetContents(o_paid, "ENTITY", Model.French).Rows[0]["GAV_BL_VALUE"]);
+            Guid o_object = (Guid)OrderContents.GetContents(o_counted, "ENTITY", Model.French).Rows[0]["GNO_OI_ID"];
+            Assert.Equal(8, new GenericObject(o_object, Database.Section).GetAttribute(_data.Stock.Oid, Model.French));
         }
 
         private static DataRow Find(DataTable p_o_rows, Guid p_o_attribute)

@@ -294,6 +294,8 @@ namespace Melreza.Data.Generic.Services
                             _genObj.Version = 1;
                             if (Value.GetType() == typeof(string))
                                 _genObj.AddAttribute(ContentId, Value.ToString(), LanguageCode);
+                            else if (Value.GetType() == typeof(DateTime))
+                                _genObj.AddAttribute(ContentId, Convert.ToDateTime(Value), LanguageCode);
                             else
                                 _genObj.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
                             _genObj.Save();

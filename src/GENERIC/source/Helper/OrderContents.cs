@@ -120,6 +120,12 @@ namespace Melreza.Data.Generic.Helper
                             goContent.Version = 1;
                             if (Value.GetType() == typeof(string))
                                 goContent.AddAttribute(ContentId, Value.ToString(), LanguageCode);
+                            else if (Value.GetType() == typeof(DateTime))
+                                goContent.AddAttribute(ContentId, Convert.ToDateTime(Value), LanguageCode);
+                            else if (Value.GetType() == typeof(int))
+                                goContent.AddAttribute(ContentId, Convert.ToInt32(Value), LanguageCode);
+                            else if (Value.GetType() == typeof(bool))
+                                goContent.AddAttribute(ContentId, Convert.ToBoolean(Value), LanguageCode);
                             else
                                 goContent.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
                             goContent.Save();

@@ -178,6 +178,8 @@ namespace Melreza.Data.Generic.Services
               go.Version = 1;
               if (Value.GetType() == typeof(string))
                 go.AddAttribute(ContentId, Value.ToString(), LanguageCode);
+              else if (Value.GetType() == typeof(DateTime))
+                go.AddAttribute(ContentId, Convert.ToDateTime(Value), LanguageCode);
               else
                 go.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
 
