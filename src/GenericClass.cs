@@ -294,7 +294,8 @@ namespace Melreza.Data.Generic
             GenericClassClass retVal=null;
             if (i_includedCurrentClasse)
             {
-                retVal = (GenericClassClass)Class;
+                retVal = new GenericClassClass(Class._s_section_name);
+                retVal.Union(Class);
                 GenericClassClass childClassClass = GetChildClasses(this, Class._s_section_name);
                 retVal.Union(childClassClass);
             }

@@ -517,7 +517,7 @@ namespace Melreza.Data.Generic
                 {
                     foreach (string val in vals)
                     {
-                        if (guidRegex.IsMatch(val))
+                        if (guidRegex.IsMatch(val) && !iResult.Contains(val))
                         {
                             iResult.Add(val);
                             retour = true;

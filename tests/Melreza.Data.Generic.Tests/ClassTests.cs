@@ -66,7 +66,9 @@ namespace Melreza.Data.Generic.Tests
             Assert.Equal(new List<string> { "EUROPE", "WORLD" }, Names(o_france.GetAllParentClasses(false)));
             Assert.Equal(new List<string> { "EUROPE", "FRANCE", "WORLD" }, Names(o_france.GetAllParentClasses(true)));
             Assert.Equal(new List<string> { "ASIA", "EUROPE", "FRANCE" }, Names(GenericClass.GetClassByName(Section, "WORLD").GetAllChildClasses(false)));
-            Assert.Equal(new List<string> { "ASIA", "EUROPE", "FRANCE", "WORLD" }, Names(GenericClass.GetClassByName(Section, "WORLD").GetAllChildClasses(true)));
+            GenericClass o_world = GenericClass.GetClassByName(Section, "WORLD");
+            Assert.Equal(new List<string> { "ASIA", "EUROPE", "FRANCE", "WORLD" }, Names(o_world.GetAllChildClasses(true)));
+            Assert.Equal(1, o_world.Class.Count);
             Assert.Equal(new List<string> { "EUROPE", "FRANCE" }, Names(GenericClass.GetAllChildClasses(Section, "atlas", "europe")));
             Assert.Equal(new List<string> { "FRANCE" }, Names(GenericClass.GetAllChildClasses(Section, "ATLAS", "EUROPE", false)));
             Assert.Equal(0, GenericClass.GetAllChildClasses(Section, "ATLAS", "WORLD").Count);

@@ -95,6 +95,12 @@ namespace Melreza.Data.Generic.Tests
 
             Assert.Equal(new List<string> { "FRONT", "REAR" }, Codes(new GenericObject(o_bike.Oid, Section).Compositions));
             Assert.Equal(new List<string> { "ANNA" }, Codes(new GenericObject(o_bike.Oid, Section).Agregats));
+            GenericObject o_both = new GenericObject(o_bike.Oid, Section);
+            Assert.Equal(2, o_both.Compositions.Count);
+            Assert.Equal(new List<string> { "ANNA" }, Codes(o_both.Agregats));
+            o_both = new GenericObject(o_bike.Oid, Section);
+            Assert.Equal(1, o_both.Agregats.Count);
+            Assert.Equal(new List<string> { "FRONT", "REAR" }, Codes(o_both.Compositions));
 
             GenericObject o_read = new GenericObject(o_bike.Oid, Section);
             Assert.Equal(2, o_read.Compositions.Count);
@@ -166,6 +172,23 @@ namespace Melreza.Data.Generic.Tests
             o_read.Save();
             Assert.False(new GenericObject(o_a.Oid, Section).IsValid);
             Assert.False(new GenericObject(o_d.Oid, Section).IsValid);
+        }
+
+        [Fact]
+        public void ObjectsReferringToEachOtherAreWalkedOnce()
+        {
+            GenericType o_type = Model.Type("TWIN");
+            Model.Attribute(o_type, "SIBLING", o_type);
+            GenericObject o_castor = Model.Object(o_type, "CASTOR");
+            GenericObject o_pollux = Model.Object(o_type, "POLLUX");
+            o_castor.AddAttribute("SIBLING", o_pollux, Model.French);
+            o_castor.Save();
+            o_pollux.AddAttribute("SIBLING", o_castor, Model.French);
+            o_pollux.Save();
+
+            List<string> o_referenced = new List<string>();
+            Assert.True(GenericObjectClass.GetAttributesOfObjectCascading(o_castor.Oid, o_referenced, Section));
+            Assert.Equal(new List<string> { o_pollux.Oid.ToString(), o_castor.Oid.ToString() }, o_referenced);
         }
 
         [Fact]

@@ -39,7 +39,11 @@ namespace Melreza.Data.Generic.Tests
             Assert.False(o_found.GetAttribute("WHEELS").IsValid);
             GenericAttributeClass o_multivaluate = o_found.GetNotMultivaluateAttributes(false);
             Assert.Equal(1, o_multivaluate.Count);
-            Assert.Equal("OPTIONS", new GenericAttribute("OPTIONS", o_multivaluate).Name);
+            Assert.Equal("COLOR", new GenericAttribute("COLOR", o_multivaluate).Name);
+            GenericTypeClass o_types = new GenericTypeClass(Section);
+            o_types.Load();
+            Assert.Equal("CAR", o_types[o_car.Oid].Name);
+            Assert.Null(o_types[Guid.NewGuid()]);
         }
 
         [Fact]
@@ -59,6 +63,13 @@ namespace Melreza.Data.Generic.Tests
             Assert.Null(o_grand.GetParentType());
             Assert.Equal(new List<string> { "TRUCK", "VEHICLE" }, Names(o_child.getAllParentTypes(false)));
             Assert.Equal(new List<string> { "TANKER", "TRUCK", "VEHICLE" }, Names(GenericType.GetAllParentTypes(Section, "tanker")));
+
+            GenericType o_read = new GenericType(o_child.Oid, Section);
+            Assert.Equal(1, o_read.Attributes.Count);
+            Assert.Equal(3, o_read.GetAttributes(true).Count);
+            o_read.Delete();
+            o_read.Save();
+            Assert.Equal(2, new GenericType(o_parent.Oid, Section).GetAttributes(true).Count);
         }
 
         [Fact]

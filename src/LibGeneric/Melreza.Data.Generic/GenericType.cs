@@ -188,14 +188,20 @@ namespace Melreza.Data.Generic
 
         GenericAttributeClass _attributes;
 
+        /// <summary>
+        /// Les attributs en cache comprennent ceux des types parents
+        /// </summary>
+        bool _b_attributesIncludeParent = false;
+
         private void LoadAttributes(bool i_includedParent)
         {
 
 
-            if (_ht_composants.ContainsKey("T_GENERICATTRIBUTE_GAT") && ((GenericAttributeClass)_ht_composants["T_GENERICATTRIBUTE_GAT"]).Count > 0)
+            if (i_includedParent == _b_attributesIncludeParent && _ht_composants.ContainsKey("T_GENERICATTRIBUTE_GAT") && ((GenericAttributeClass)_ht_composants["T_GENERICATTRIBUTE_GAT"]).Count > 0)
                 _attributes = (GenericAttributeClass)_ht_composants["T_GENERICATTRIBUTE_GAT"];
-            else if (_attributes == null)
+            else if (_attributes == null || i_includedParent != _b_attributesIncludeParent)
             {
+                _b_attributesIncludeParent = i_includedParent;
                 _attributes = new GenericAttributeClass(Class._s_section_name);
                 LoadComponent(_attributes, "GTY_OI_ID", "GAT_NM_ORDER");
 
@@ -262,7 +268,7 @@ namespace Melreza.Data.Generic
         {
             LoadAttributes(i_includedParent);
             GenericAttributeClass o_attribute = new GenericAttributeClass(_attributes._s_section_name);
-            _attributes.GetChild(o_attribute, "isnull(GAT_SL_CARDINALITE,'0,1')='0,n'");
+            _attributes.GetChild(o_attribute, "isnull(GAT_SL_CARDINALITE,'0,1')<>'0,n'");
             return o_attribute;
         }
 
