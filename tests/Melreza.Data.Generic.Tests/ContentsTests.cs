@@ -227,6 +227,44 @@ namespace Melreza.Data.Generic.Tests
             Assert.Equal(8, new GenericObject(o_object, Database.Section).GetAttribute(_data.Stock.Oid, Model.French));
         }
 
+        [Fact]
+        public void ContentsAddedInTurnOnOneInstanceGoToOneEntity()
+        {
+            Guid o_category = Guid.NewGuid(), o_product = Guid.NewGuid(), o_customer = Guid.NewGuid(), o_sale = Guid.NewGuid(), o_order = Guid.NewGuid();
+            CategoryContents o_categoryContents = new CategoryContents(o_category, "ENTITY", Model.French);
+            o_categoryContents.AddContentToCategory(_data.Name.Oid, "Sièges", Model.French);
+            o_categoryContents.AddContentToCategory(_data.Price.Oid, 1m, Model.French);
+            ProductContents o_productContents = new ProductContents(o_product, "ENTITY", Model.French);
+            o_productContents.AddContentToProduct(_data.Name.Oid, "Chaise", Model.French);
+            o_productContents.AddContentToProduct(_data.Price.Oid, 2m, Model.French);
+            CustomerContents o_customerContents = new CustomerContents(o_customer, "ENTITY", Model.French);
+            o_customerContents.AddContentToCustomer(_data.Name.Oid, "Dupont", Model.French);
+            o_customerContents.AddContentToCustomer(_data.Price.Oid, 3m, Model.French);
+            SaleContents o_saleContents = new SaleContents(o_sale, "ENTITY", Model.French);
+            o_saleContents.AddContentToSale(_data.Name.Oid, "Soldes", Model.French);
+            o_saleContents.AddContentToSale(_data.Price.Oid, 4m, Model.French);
+            OrderContents o_orderContents = new OrderContents(o_order, "ENTITY", Model.French);
+            o_orderContents.AddContentToOrder(_data.Name.Oid, "Commande", Model.French);
+            o_orderContents.AddContentToOrder(_data.Price.Oid, 5m, Model.French);
+
+            foreach (Guid o_external in new[] { o_category, o_product, o_customer, o_sale, o_order })
+            {
+                Assert.Equal(1, GenericObjectClass.GetAllObjectsByOIDExt(Database.Section, o_external.ToString()).Count);
+                Assert.Equal(2, OrderContents.GetContents(o_external, "ENTITY", Model.French).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ContentsOfAnUnknownTypeAreNone()
+        {
+            Guid o_entity = Guid.NewGuid();
+            Assert.Null(new CategoryContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
+            Assert.Null(new ProductContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
+            Assert.Null(new CustomerContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
+            Assert.Null(new SaleContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
+            Assert.Null(new OrderContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
+        }
+
         private static DataRow Find(DataTable p_o_rows, Guid p_o_attribute)
         {
             foreach (DataRow o_row in p_o_rows.Rows)

@@ -86,7 +86,7 @@ namespace Melreza.Data.Generic.Helper
         /// <returns>Un datatable</returns>
         public DataTable GetContents()
         {
-            return Contents._o_Class;
+            return Contents == null ? null : Contents._o_Class;
         }
 
         /// <summary>
@@ -310,6 +310,7 @@ namespace Melreza.Data.Generic.Helper
                             else
                                 _genObj.AddAttribute(ContentId,Convert.ToDecimal(Value.ToString()) , LanguageCode);
                             _genObj.Save();
+                            _contents.Union(_genObj.Attributes);
                         }
                     }
                 }

@@ -68,7 +68,7 @@ namespace Melreza.Data.Generic.Services
         /// <returns>Un datatable</returns>
         public DataTable GetContents()
         {
-            return Contents._o_Class;
+            return Contents == null ? null : Contents._o_Class;
         }
 
         /// <summary>
@@ -299,6 +299,7 @@ namespace Melreza.Data.Generic.Services
                             else
                                 _genObj.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
                             _genObj.Save();
+                            _contents.Union(_genObj.Attributes);
                         }
                     }
                 }

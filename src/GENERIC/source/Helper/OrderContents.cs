@@ -38,7 +38,7 @@ namespace Melreza.Data.Generic.Helper
 
         public DataTable GetContents()
         {
-            return Contents._o_Class;
+            return Contents == null ? null : Contents._o_Class;
         }
 
         public static DataTable GetContents(Guid OrderId, Guid TypeId, CultureInfo LanguageCode)
@@ -129,6 +129,7 @@ namespace Melreza.Data.Generic.Helper
                             else
                                 goContent.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
                             goContent.Save();
+                            _contents.Union(goContent.Attributes);
                         }
                     }
                 }

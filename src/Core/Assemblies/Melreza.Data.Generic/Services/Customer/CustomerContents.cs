@@ -45,7 +45,7 @@ namespace Melreza.Data.Generic.Services
     /// </summary>
     public DataTable GetContents()
     {
-      return Contents._o_Class;
+      return Contents == null ? null : Contents._o_Class;
     }
 
     /// <summary>
@@ -184,6 +184,7 @@ namespace Melreza.Data.Generic.Services
                 go.AddAttribute(ContentId, Convert.ToDecimal(Value.ToString()), LanguageCode);
 
               go.Save();
+              _contents.Union(go.Attributes);
             }
           }
         }
