@@ -119,6 +119,18 @@ namespace Melreza.Data.Generic.Tests
         }
 
         [Fact]
+        public void AMethodRunByTwoCallersAtOnceIsLoadedForBoth()
+        {
+            Guid o_method = Method("Gated", PluginAssembly, typeof(GatedPlugin).FullName).Oid;
+            GatedPlugin.Gate = new System.Threading.Barrier(2);
+
+            System.Threading.Tasks.Task[] o_runs = new System.Threading.Tasks.Task[2];
+            for (int i = 0; i < o_runs.Length; i++)
+                o_runs[i] = System.Threading.Tasks.Task.Run(() => new GenericMethod(o_method, Section).ExecuteMethod(new Dictionary<string, object>()));
+            System.Threading.Tasks.Task.WaitAll(o_runs);
+        }
+
+        [Fact]
         public void PluginThatCannotBeUsedRaisesItsError()
         {
             Dictionary<string, object> o_parameters = new Dictionary<string, object>();

@@ -86,11 +86,20 @@ namespace Melreza.Data.Generic.Tests
             ObjectStep.Visits.Clear();
             o_context.LogEnabled = true;
             o_context.LogFileName = s_log;
-            Assert.Equal(GenericPipelineExecutionResult.Warning, Pipeline("FRAGILE", typeof(WarningStep), typeof(ThrowingStep), typeof(ObjectStep)).Execute(o_context, o_letter));
+            GenericPipeline o_fragile = Pipeline("FRAGILE", typeof(WarningStep), typeof(ThrowingStep), typeof(ObjectStep));
+            Assert.Equal(GenericPipelineExecutionResult.Error, o_fragile.Execute(o_context, o_letter));
             Assert.Equal(new[] { "WarningStep LETTER-1", "ThrowingStep LETTER-1" }, ObjectStep.Visits);
             string s_text = File.ReadAllText(s_log);
             Assert.Contains("WarningStep LETTER-1", s_text);
             Assert.Contains("ERREUR PIPELINE boom", s_text);
+
+            GenericClass o_letters = Model.Class("LETTERS");
+            o_letters.AddObject(o_letter.Oid);
+            o_letters.Save();
+            Assert.Equal(GenericPipelineExecutionResult.Error, o_fragile.Execute(o_context, o_letters));
+            o_context.ThrowOnException = true;
+            Assert.Throws<InvalidOperationException>(() => o_fragile.Execute(o_context, o_letter));
+            Assert.Throws<InvalidOperationException>(() => o_fragile.Execute(o_context, o_letters));
         }
 
         [Fact]
@@ -104,6 +113,19 @@ namespace Melreza.Data.Generic.Tests
             Assert.Throws<PipelineComponentNotFound>(() => Pipeline("LOST", MethodTests.PluginAssembly, "Missing.Step").Execute(o_throwing, o_note));
             Assert.Throws<PipelineComponentNotSupported>(() => Pipeline("ODD", typeof(NotAPlugin)).Execute(o_throwing, o_note));
             Assert.Throws<FileNotFoundException>(() => Pipeline("FAR", "Missing.Plugins", "Any").Execute(o_throwing, o_note));
+        }
+
+        [Fact]
+        public void APipelineRunByTwoCallersAtOnceLoadsItsComponentForBoth()
+        {
+            GenericObject o_memo = Model.Object(Model.Type("MEMO"), "MEMO-1");
+            Guid o_pipeline = Pipeline("GATED", typeof(GatedPlugin)).Oid;
+            GatedPlugin.Gate = new System.Threading.Barrier(2);
+
+            System.Threading.Tasks.Task<GenericPipelineExecutionResult>[] o_runs = new System.Threading.Tasks.Task<GenericPipelineExecutionResult>[2];
+            for (int i = 0; i < o_runs.Length; i++)
+                o_runs[i] = System.Threading.Tasks.Task.Run(() => new GenericPipeline(o_pipeline, Section).Execute(new GenericPipelineContext(), o_memo));
+            Assert.Equal(new[] { GenericPipelineExecutionResult.Success, GenericPipelineExecutionResult.Success }, System.Threading.Tasks.Task.WhenAll(o_runs).Result);
         }
 
         [Fact]

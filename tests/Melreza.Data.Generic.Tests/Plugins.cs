@@ -19,6 +19,33 @@ namespace Melreza.Data.Generic.Tests
         }
     }
 
+    /// <summary>A method and pipeline component whose loading waits until two callers load it at once.</summary>
+    public class GatedPlugin : IGenericMethod, IPipelineComponent
+    {
+        public static System.Threading.Barrier Gate;
+
+        public GatedPlugin()
+        {
+            Gate.SignalAndWait(TimeSpan.FromSeconds(5));
+        }
+
+        public bool IsExecuteClass { get { return false; } }
+
+        public void ExecuteObjectMethod(Dictionary<string, object> parameters, StreamWriter logFileStreamWriter)
+        {
+        }
+
+        public GenericPipelineExecutionResult ExecuteObjectMethod(GenericPipelineContext pipeContext, GenericObject obj, StreamWriter logFileStreamWriter)
+        {
+            return GenericPipelineExecutionResult.Success;
+        }
+
+        public GenericPipelineExecutionResult ExecuteClassMethod(GenericPipelineContext pipeContext, GenericClass group, StreamWriter logFileStreamWriter)
+        {
+            return GenericPipelineExecutionResult.Success;
+        }
+    }
+
     /// <summary>A class that is neither a method nor a pipeline component.</summary>
     public class NotAPlugin
     {

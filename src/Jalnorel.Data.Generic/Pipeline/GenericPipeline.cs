@@ -192,7 +192,7 @@ namespace Melreza.Data.Generic.Pipeline
                                 o_component = (IPipelineComponent)hshAllLoaded[assemblyName];
                             } else {
                                 o_component = GenericPipelineComponent.LoadPipelineComponent(pipeComponent.Assembly, pipeComponent.Type, bIsDebug);
-                                hshAllLoaded.Add(assemblyName, o_component);
+                                hshAllLoaded[assemblyName] = o_component;
                             }
 
                             _loadedComponents.Add(assemblyName, o_component);
@@ -238,6 +238,7 @@ namespace Melreza.Data.Generic.Pipeline
                     catch (Exception e)
                     {
                         streamLogger.WriteLine ("\t\t ERREUR PIPELINE {0} ", e.Message);
+                        throw;
                     }
               
                     streamLogger.Flush();
@@ -287,6 +288,7 @@ namespace Melreza.Data.Generic.Pipeline
                     }
                     catch (Exception e) {
                         streamLogger.WriteLine("\t\t ERREUR PIPELINE {0} ", e.Message);
+                        throw;
                     }
 
                     streamLogger.Flush();

@@ -563,7 +563,7 @@ namespace Melreza.Data.Generic
 				else
 				{
 					oMethod = LoadMethodComponent(this.AssemblyName, this.AssemblyClassName, debug, isStatic);
-					allLoadedMethods.Add(key, oMethod);
+					allLoadedMethods[key] = oMethod;
 				}
 
 				_loadedMethods.Add(key, oMethod);
