@@ -151,7 +151,7 @@ namespace Melreza.Data.Generic
 				GenericClassGroup l_o_Group = new GenericClassGroup(GroupsClass, new object[] { this.Oid, p_GroupId});
                 if (!l_o_Group.IsValid)
                 {
-                    l_o_Group.ClassId = (Guid)this.Oid;
+                    l_o_Group.ClassId = this.Oid;
                     l_o_Group.GroupId = p_GroupId;
                 }
 			}
@@ -240,7 +240,7 @@ namespace Melreza.Data.Generic
             if (!l_o_Group.IsValid)
             {
                 l_o_Group.ObjectId = p_ObjectId;
-                l_o_Group.ClassId = (Guid)this.Oid;
+                l_o_Group.ClassId = this.Oid;
             }
 		}
 
@@ -464,7 +464,7 @@ namespace Melreza.Data.Generic
                 GenericClassMethod l_o_Group = new GenericClassMethod(MethodsClass, new object[] { p_MethodId, this.Oid });
                 if (!l_o_Group.IsValid)
                 {
-                    l_o_Group.ClassId = (Guid)this.Oid;
+                    l_o_Group.ClassId = this.Oid;
                     l_o_Group.MethodId = p_MethodId;
                 }
             }
@@ -536,7 +536,7 @@ namespace Melreza.Data.Generic
             GenericClassPipeline l_o_Pipeline = new GenericClassPipeline(PipelinesClass, new object[] { p_PipelineId, this.Oid });
             if (!l_o_Pipeline.IsValid)
             {
-                l_o_Pipeline.ClassId = (Guid)this.Oid;
+                l_o_Pipeline.ClassId = this.Oid;
                 l_o_Pipeline.PipelineId = p_PipelineId;
             }
         }

@@ -130,7 +130,7 @@ namespace Melreza.Data.Generic
                 GenericClassGroup lo_GenericClassGroup = new GenericClassGroup(this);
 
                 // On récupère l'objet correspondant à l'oid
-                GetObject((object)oid, lo_GenericClassGroup);
+                GetObject(oid, lo_GenericClassGroup);
 
                 // On retourne l'objet
                 return lo_GenericClassGroup;

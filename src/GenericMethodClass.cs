@@ -293,7 +293,7 @@ namespace Melreza.Data.Generic
 		/// Don't use it directly.
 		/// </summary>
 		/// <param name="p_o_Class">The TPersistClass containing this object.</param>
-		public GenericMethod(GenericMethodClass p_o_Class) : base((TPersistClass)p_o_Class) { }
+		public GenericMethod(GenericMethodClass p_o_Class) : base(p_o_Class) { }
 
 		/// <summary>
 		/// Prepare l'instantiation d'un objet de la classe GenericMethod.
@@ -416,7 +416,7 @@ namespace Melreza.Data.Generic
 				if (!o_methodExist.IsValid)
 				{
 					o_methodExist.ClassId = p_ClasseId;
-					o_methodExist.MethodId = (Guid) Oid;
+					o_methodExist.MethodId = Oid;
 					return true;
 				}
 			}
@@ -496,7 +496,7 @@ namespace Melreza.Data.Generic
 				if (!o_methodExist.IsValid)
 				{
 					o_methodExist.TypeId = p_TypeId;
-					o_methodExist.MethodId = (Guid) Oid;
+					o_methodExist.MethodId = Oid;
 				}
 			}
 		}

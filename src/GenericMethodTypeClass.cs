@@ -85,7 +85,7 @@ namespace Melreza.Data.Generic
         /// </summary>
         public override System.Collections.IEnumerator GetEnumerator()
         {
-            TCacheObject object_item = (GenericMethodType)new GenericMethodType(this);
+            TCacheObject object_item = new GenericMethodType(this);
             return new GenericMethodTypeClassEnumerator(this, object_item);
         }
         #endregion

@@ -196,7 +196,7 @@ namespace Melreza.Data.Generic
 			if (!(v_object.IsValid))
 			{
 				v_object.AttributeId = i_AttributeOid;
-				v_object.ObjectId = (Guid)this.Oid;
+				v_object.ObjectId = this.Oid;
 			}
 			return v_object;
 		}
@@ -220,7 +220,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = this.GetAttributeByName(i_AttributeUniqueName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, LanguageCode);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, LanguageCode);
 				this.AddAttribute(v_object, i_value, LanguageCode);
 			}
 		}
@@ -255,7 +255,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = this.GetAttributeByName(i_AttributeUniqueName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, LanguageCode);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, LanguageCode);
 				this.AddAttribute(v_object, i_value, LanguageCode);
 			}
 		}
@@ -296,7 +296,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute= this.GetAttributeByName(i_AttributeUniqueName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, LanguageCode);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, LanguageCode);
 				this.AddAttribute(v_object, i_value, LanguageCode);
 			}
 		}
@@ -344,7 +344,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = this.GetAttributeByName(i_AttributeUniqueName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, culture);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, culture);
 				this.AddAttribute(v_attribute, v_object, i_value, culture);
 			}
 		}
@@ -354,7 +354,7 @@ namespace Melreza.Data.Generic
 		{
 			if (i_Attribute != null && i_Attribute.IsValid)
 			{
-				GenericAttributeValue v_object = CreateAttribute((Guid)i_Attribute.Oid, culture);
+				GenericAttributeValue v_object = CreateAttribute(i_Attribute.Oid, culture);
 				v_object.DecimalValue = null;
 				v_object.DateTimeValue = null;
 				v_object.IntegerValue = null;
@@ -373,7 +373,7 @@ namespace Melreza.Data.Generic
 		{
 			if (i_Attribute != null && i_Attribute.IsValid)
 			{
-				GenericAttributeValue v_object = CreateAttribute((Guid)i_Attribute.Oid, culture);
+				GenericAttributeValue v_object = CreateAttribute(i_Attribute.Oid, culture);
 				v_object.DecimalValue = null;
 				v_object.DateTimeValue = null;
 				v_object.IntegerValue = null;
@@ -416,7 +416,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute= this.GetAttributeByName(i_AttributeUniqueName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, LanguageCode);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, LanguageCode);
 				this.AddAttribute(v_object, i_value, LanguageCode);
 			}
 		}
@@ -448,7 +448,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = new GenericAttribute(i_AttributeOid, SectionName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, LanguageCode);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, LanguageCode);
 				if (v_object.IsValid)
 				{
 					v_object.DateTimeValue = null;
@@ -473,7 +473,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = new GenericAttribute(i_AttributeOid, SectionName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, LanguageCode);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, LanguageCode);
 				if (v_object.IsValid)
 				{
 					v_object.DateTimeValue = null;
@@ -540,7 +540,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = this.GetAttributeByName(i_AttributeUniqueName);
 			if (!(v_attribute == null) && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.CreateAttribute((Guid)v_attribute.Oid, culture);
+				GenericAttributeValue v_object = this.CreateAttribute(v_attribute.Oid, culture);
 				if(v_object.IsValid)
 				{
 					if(v_attribute.Cardinality == "0,n")
@@ -607,7 +607,7 @@ namespace Melreza.Data.Generic
 			GenericAttribute v_attribute = GetAttributeByName(i_AttributeUniqueName);
 			if (v_attribute != null && v_attribute.IsValid)
 			{
-				GenericAttributeValue v_object = this.LoadAttributeValue((Guid)v_attribute.Oid, culture);
+				GenericAttributeValue v_object = this.LoadAttributeValue(v_attribute.Oid, culture);
 				if (v_object.IsValid)
 				{
 					if(v_attribute.Cardinality == "0,n")
@@ -714,7 +714,7 @@ namespace Melreza.Data.Generic
 				GenericClassObject _c = new GenericClassObject(this.Classes, new object[] { this.Oid, p_ClasseId });
 				if (!_c.IsValid)
 				{
-					_c.ObjectId = (Guid)this.Oid;
+					_c.ObjectId = this.Oid;
 					_c.ClassId = p_ClasseId;
 				}
 				_c.Save();

@@ -80,7 +80,7 @@ namespace Melreza.Data.Generic
                 GenericTypeGroup o_GenericGroup = new GenericTypeGroup(GroupsType, new object[] { Oid, p_GroupId });
                 if (!o_GenericGroup.IsValid)
                 {
-                    o_GenericGroup.TypeId = (Guid)Oid;
+                    o_GenericGroup.TypeId = Oid;
                     o_GenericGroup.GroupId = p_GroupId;
                 }
             }
@@ -373,7 +373,7 @@ namespace Melreza.Data.Generic
                 GenericMethodType o_Gmt = new GenericMethodType(MethodsType, new object[] { p_MethodId, Oid });
                 if (!o_Gmt.IsValid)
                 {
-                    o_Gmt.TypeId = (Guid)Oid;
+                    o_Gmt.TypeId = Oid;
                     o_Gmt.MethodId = p_MethodId;
                 }
             }
@@ -443,7 +443,7 @@ namespace Melreza.Data.Generic
         {
             if (PipelinesType.Count > 0)
             {
-                GenericPipelineType o_GenericPipeline = new GenericPipelineType(PipelinesType, new object[] { p_PipelineId, (Guid)Oid });
+                GenericPipelineType o_GenericPipeline = new GenericPipelineType(PipelinesType, new object[] { p_PipelineId, Oid });
                 o_GenericPipeline.Delete();
             }
         }
@@ -454,10 +454,10 @@ namespace Melreza.Data.Generic
         /// <param name="p_PipelineId">Id du pipeline</param>
         public void AddPipeline(Guid p_PipelineId)
         {
-            GenericPipelineType o_Gpt = new GenericPipelineType(PipelinesType, new object[] { p_PipelineId, (Guid)Oid });
+            GenericPipelineType o_Gpt = new GenericPipelineType(PipelinesType, new object[] { p_PipelineId, Oid });
             if (!o_Gpt.IsValid)
             {
-                o_Gpt.TypeId = (System.Guid)Oid;
+                o_Gpt.TypeId = Oid;
                 o_Gpt.PipelineId = p_PipelineId;
             }
         }

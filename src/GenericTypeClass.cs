@@ -143,7 +143,7 @@ namespace Melreza.Data.Generic
         /// </summary>
         public override System.Collections.IEnumerator GetEnumerator()
         {
-            TCacheObject object_item = (GenericType)new GenericType(this);
+            TCacheObject object_item = new GenericType(this);
             return new GenericTypeClassEnumerator(this, object_item);
         }
         #endregion

@@ -130,7 +130,7 @@ namespace Melreza.Data.Generic
                 GenericTypeGroup lo_GenericTypeGroup = new GenericTypeGroup(this);
 
                 // On récupère l'objet correspondant à l'oid
-                GetObject((object)oid, lo_GenericTypeGroup);
+                GetObject(oid, lo_GenericTypeGroup);
 
                 // On retourne l'objet
                 return lo_GenericTypeGroup;

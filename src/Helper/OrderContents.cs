@@ -30,7 +30,7 @@ namespace Melreza.Data.Generic.Helper
             {
                 _contents = new OrderContentCollection();
                 _externalId = Order_Id;
-                _typeId = (Guid)typeName.Oid;           
+                _typeId = typeName.Oid;           
                 _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(Order_Id, _typeId, LanguageCode, K_SECTION);
             }
 
@@ -50,7 +50,7 @@ namespace Melreza.Data.Generic.Helper
             GenericType typeName = GenericType.GetTypeByName(K_SECTION, TypeName);
             if (typeName.IsValid)
             {
-                return GenericAttributeValueClass.GetDataContentsForExternalObject(OrderId, (Guid)(typeName.Oid), LanguageCode, K_SECTION);
+                return GenericAttributeValueClass.GetDataContentsForExternalObject(OrderId, typeName.Oid, LanguageCode, K_SECTION);
             }
             else
                 return null;

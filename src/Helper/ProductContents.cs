@@ -74,7 +74,7 @@ namespace Melreza.Data.Generic.Helper
             {
                 _contents = new ProductContentCollection();
                 _externalId = Product_Id;
-                _typeId = (Guid)_t.Oid;
+                _typeId = _t.Oid;
                 _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(Product_Id, _typeId, LanguageCode,K_SECTION);
             }
         }
@@ -113,7 +113,7 @@ namespace Melreza.Data.Generic.Helper
             GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
             if (_t.IsValid)
             {
-                return GenericAttributeValueClass.GetDataContentsForExternalObject(ProductId, (Guid)_t.Oid, LanguageCode, K_SECTION);
+                return GenericAttributeValueClass.GetDataContentsForExternalObject(ProductId, _t.Oid, LanguageCode, K_SECTION);
             }
 
             return null;
@@ -131,7 +131,7 @@ namespace Melreza.Data.Generic.Helper
             GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
             if (_t.IsValid)
             {
-                return GenericAttributeValueClass.GetDataContentsForExternalObject(ProductsIds, (Guid)_t.Oid, LanguageCode, K_SECTION);
+                return GenericAttributeValueClass.GetDataContentsForExternalObject(ProductsIds, _t.Oid, LanguageCode, K_SECTION);
             }
 
             return null;
@@ -164,7 +164,7 @@ namespace Melreza.Data.Generic.Helper
 
             if (_t.IsValid)
             {
-                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(ProductId, (Guid)_t.Oid, LanguageCode, K_SECTION);
+                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(ProductId, _t.Oid, LanguageCode, K_SECTION);
                 foreach (DataRow _dr in _dt.Rows)
                 {
                     if (_dr["GAT_SL_NAME"].ToString() == ImageAttributeName)
@@ -193,7 +193,7 @@ namespace Melreza.Data.Generic.Helper
 
             if (_t.IsValid)
             {
-                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(ProductsIds.ToList(), (Guid)_t.Oid, LanguageCode, K_SECTION);
+                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(ProductsIds.ToList(), _t.Oid, LanguageCode, K_SECTION);
 
                 foreach (DataRow _dr in _dt.Rows)
                 {

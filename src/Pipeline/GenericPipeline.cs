@@ -107,7 +107,7 @@ namespace Melreza.Data.Generic.Pipeline
             if (_stages == null)
             {
                 _stages = new GenericPipelineStageClass(Class._s_section_name);
-                LoadComponent((TPersistClass)_stages, GenericPipelineClass.ColumnNames.PipelineId);
+                LoadComponent(_stages, GenericPipelineClass.ColumnNames.PipelineId);
             }
         }
 
@@ -117,7 +117,7 @@ namespace Melreza.Data.Generic.Pipeline
         public void DeleteStage(Guid i_StageOid)
         {
             LoadStages();
-            GenericPipelineStage obj = new GenericPipelineStage(Stages, new object[]{ i_StageOid, (Guid)Oid});
+            GenericPipelineStage obj = new GenericPipelineStage(Stages, new object[]{ i_StageOid, Oid});
             obj.Delete();
         }
         /// <summary>
@@ -164,7 +164,7 @@ namespace Melreza.Data.Generic.Pipeline
         /// </summary>
         private void InitializeLoadedComponents()
         {
-            bool bIsDebug = System.Convert.ToBoolean(MelrezaGenericConfiguration.GetConfiguration().Pipeline.EnabledPipelineDebug);
+            bool bIsDebug = MelrezaGenericConfiguration.GetConfiguration().Pipeline.EnabledPipelineDebug;
             if (_loadedComponents == null || _loadedComponents.Count <= 0)
             {
                 _loadedComponents = Hashtable.Synchronized(new Hashtable());
@@ -334,7 +334,7 @@ namespace Melreza.Data.Generic.Pipeline
 
                     // Optionnal
                     pipeContext.LogCycled = false;
-                    pipeContext.LogEnabled = System.Convert.ToBoolean(MelrezaGenericConfiguration.GetConfiguration().Pipeline.EnabledPipelineDebug);
+                    pipeContext.LogEnabled = MelrezaGenericConfiguration.GetConfiguration().Pipeline.EnabledPipelineDebug;
                     if (pipeContext.LogEnabled)
                         pipeContext.LogFileName = System.IO.Path.Combine(MelrezaGenericConfiguration.GetConfiguration().Pipeline.Logs.FilePath, pipelineName + ".log");
                     else

@@ -56,7 +56,7 @@ namespace Melreza.Data.Generic.Services
             {
                 _contents = new CategoryContentCollection();
                 _externalId = CategoryId;
-                _typeId = (Guid)_t.Oid;
+                _typeId = _t.Oid;
                 _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(CategoryId, _typeId, LanguageCode, K_SECTION);
             }           
         }
@@ -133,7 +133,7 @@ namespace Melreza.Data.Generic.Services
             GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
             if (_t.IsValid)
             {
-                return GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId,(Guid)_t.Oid, LanguageCode, K_SECTION);
+                return GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId,_t.Oid, LanguageCode, K_SECTION);
             }
 
             return null;
@@ -176,7 +176,7 @@ namespace Melreza.Data.Generic.Services
 
             if(_t.IsValid)
             {
-                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId, (Guid)_t.Oid, LanguageCode, K_SECTION);
+                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryId, _t.Oid, LanguageCode, K_SECTION);
                 foreach (DataRow _dr in _dt.Rows)
                 {
                     if (_dr["GAT_SL_NAME"].ToString() == ImageAttributeName)
@@ -205,7 +205,7 @@ namespace Melreza.Data.Generic.Services
 
             if(_t.IsValid)
             {
-                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryIds.ToList(), (Guid)_t.Oid, LanguageCode, K_SECTION);
+                DataTable _dt = GenericAttributeValueClass.GetDataContentsForExternalObject(CategoryIds.ToList(), _t.Oid, LanguageCode, K_SECTION);
                 
                 foreach(DataRow _dr in _dt.Rows)
                 {

@@ -33,7 +33,7 @@ namespace Melreza.Data.Generic.Services
       {
         _contents = new CustomerContentCollection();
         _externalId = Customer_Id;
-        _typeId = (Guid)Type.Oid;
+        _typeId = Type.Oid;
 
         _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(Customer_Id, _typeId, LanguageCode, K_SECTION);
       }
@@ -80,7 +80,7 @@ namespace Melreza.Data.Generic.Services
       GenericType Type = GenericType.GetTypeByName(K_SECTION, TypeName);
       if (Type.IsValid)
       {
-        return GenericAttributeValueClass.GetDataContentsForExternalObject(CustomerId, (Guid)Type.Oid, LanguageCode, K_SECTION);
+        return GenericAttributeValueClass.GetDataContentsForExternalObject(CustomerId, Type.Oid, LanguageCode, K_SECTION);
       }
 
       return null;

@@ -41,7 +41,7 @@ namespace Melreza.Data.Generic.Services
       {
         _contents = new SaleContentCollection();
         _externalId = Customer_Id;
-        _typeId = (Guid)Type.Oid;
+        _typeId = Type.Oid;
 
         _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(Customer_Id, _typeId, LanguageCode, K_SECTION);
       }
@@ -88,7 +88,7 @@ namespace Melreza.Data.Generic.Services
       GenericType Type = GenericType.GetTypeByName(K_SECTION, TypeName);
       if (Type.IsValid)
       {
-        return GenericAttributeValueClass.GetDataContentsForExternalObject(SaleId, (Guid)Type.Oid, LanguageCode, K_SECTION);
+        return GenericAttributeValueClass.GetDataContentsForExternalObject(SaleId, Type.Oid, LanguageCode, K_SECTION);
       }
 
       return null;
