@@ -330,7 +330,6 @@ namespace Melreza.Data.Generic{
             l_a_parameters[2] = new SqlParameter("@Code", SqlDbType.VarChar);
             l_a_parameters[2].Value = Code;
             TDAL l_o_dal = new TDAL(i_section);
-            GenericAttributeValueClass l_o_return = new GenericAttributeValueClass(i_section);
             string l_s_sql = @"SELECT distinct 
                                     T_GENERICATTRIBUTEVALUE_GAV.*, 
                                     T_GENERICOBJECT_GNO.GNO_SL_CODE,

@@ -165,7 +165,6 @@ namespace Melreza.Data.Generic
         {
             string l_customFilter = "GNC_OI_ID" + "='" + this.Oid + "'";
             if(i_filter != string.Empty) l_customFilter = l_customFilter + " AND " + "GNO_SL_CODE" + " like '" + (i_filter ?? string.Empty).Replace("'", "''") + "%'";
-            GenericObjectClass currentGenericObjectClass=new GenericObjectClass(Class._s_section_name);
             TDAL DBExecute = new TDAL(Class._s_section_name);
             return DBExecute.LoadDataTableBySQL(@"SELECT distinct GNO.GNO_OI_ID, GNO_SL_CODE,GNO_NM_VERSION,GNO_DT_UPDATED, GTY_SL_NAME 
                             from  T_GENERICOBJECT_GNO GNO(nolock)

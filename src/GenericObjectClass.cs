@@ -86,9 +86,7 @@ namespace Melreza.Data.Generic
             {
                 if (goClass.Count > 0)
                 {
-                    GenericObject goTmp;
-                    goTmp = goClass[0];
-                    return goTmp.Oid;
+                    return goClass[0].Oid;
                 }
                 return null;
             }
@@ -431,7 +429,6 @@ namespace Melreza.Data.Generic
 
         public static DataTable GetAllObjectsOidsByUserAndTypeCascading(out string iTypesOids, string i_section, string i_typeName, string UserOid, int max)
         {
-            TDAL Columns = new TDAL(i_section);
             iTypesOids = string.Empty;
             DataTable data=null;
             GenericType type = GenericType.GetTypeByName(i_section, i_typeName);

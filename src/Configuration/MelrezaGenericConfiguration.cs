@@ -7,8 +7,6 @@ namespace Melreza.Data.Generic.Configuration
     {
         public static GenericSection GetConfiguration()
         {
-            MelrezaGenericConfiguration o_config = new MelrezaGenericConfiguration();
-
             GenericSection o_NativConfig = ConfigurationManager.GetSection("melreza/generic") as GenericSection;
             if (o_NativConfig == null)
             {

@@ -68,7 +68,7 @@ namespace Melreza.Data.Generic.Helper
         /// <param name="LanguageCode">Code de la langue</param>
         public ProductContents(Guid Product_Id, string TypeName, CultureInfo LanguageCode)
         {
-            GenericType _t = GenericType.GetTypeByName( "GENERIC", TypeName);
+            GenericType _t = GenericType.GetTypeByName(K_SECTION, TypeName);
 
             if (_t.IsValid)
             {
