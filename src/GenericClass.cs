@@ -581,10 +581,10 @@ namespace Melreza.Data.Generic
         /// </summary>
         public void LoadComponents()
         {
-            GenericClassMethodClass pouet = MethodsClass;
-            GenericClassObjectClass pouet2 = ObjectsClass;
-            GenericClassPipelineClass pouet3 = PipelinesClass;
-            GenericClassGroupClass pouet4 = GroupsClass;
+            GenericClassMethodClass l_o_Methods = MethodsClass;
+            GenericClassObjectClass l_o_Objects = ObjectsClass;
+            GenericClassPipelineClass l_o_Pipelines = PipelinesClass;
+            GenericClassGroupClass l_o_Groups = GroupsClass;
         }
 
         /// <summary>

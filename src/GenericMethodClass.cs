@@ -505,7 +505,7 @@ namespace Melreza.Data.Generic
 		/// </summary>
 		public void LoadComponents()
 		{
-			GenericMethodTypeClass o_zlMethodTypes = MethodTypes;
+			GenericMethodTypeClass o_methodTypes = MethodTypes;
 			GenericClassMethodClass o_methodClasses = MethodClasses;
 		}
 		

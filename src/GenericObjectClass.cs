@@ -105,9 +105,9 @@ namespace Melreza.Data.Generic
                 sFilterOIDExt = EscapeSql(i_filterOIDExt).Replace(";", "','");
                 sFilterOIDExt = "WHERE T_GENERICOBJECT_GNO.GNO_OI_IDEXT  IN ('"+sFilterOIDExt+"')";
             }                        
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock) " + sFilterOIDExt, "T_GENERICOBJECT_GNO.GTY_OI_ID");
-            return Columns;
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock) " + sFilterOIDExt, "T_GENERICOBJECT_GNO.GTY_OI_ID");
+            return Objects;
         }
 
         /// <summary>
@@ -155,9 +155,9 @@ namespace Melreza.Data.Generic
             {
                 sFilter = "WHERE  T_GENERICOBJECT_GNO.GNO_SL_CODE like '" + EscapeSql(i_filter) + "%' ";
             }            
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock) " + sFilter, string.Empty);
-            return Columns;
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock) " + sFilter, string.Empty);
+            return Objects;
         }
         /// <summary>
         /// Retourne tous les objets  par Classe.
@@ -171,9 +171,9 @@ namespace Melreza.Data.Generic
                 sFilterOIDExt = EscapeSql(i_filterOIDExt).Replace(";", "','");
                 sFilterOIDExt = "AND T_GENERICOBJECT_GNO.GNO_OI_IDEXT  IN ('" + sFilterOIDExt + "')";
             }          
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICOBJECTCLASS_GOC GOC(nolock), T_GENERICCLASS_GNC GNC(nolock) WHERE  T_GENERICOBJECT_GNO.GNO_OI_ID=GOC.GNO_OI_ID AND GOC.GNC_OI_ID=GNC.GNC_OI_ID AND upper(GNC.GNC_SL_NAME) ='" + EscapeSql(i_className.ToUpper()) + "' " + sFilterOIDExt, "T_GENERICOBJECT_GNO.GNO_SL_CODE");
-            return Columns;
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICOBJECTCLASS_GOC GOC(nolock), T_GENERICCLASS_GNC GNC(nolock) WHERE  T_GENERICOBJECT_GNO.GNO_OI_ID=GOC.GNO_OI_ID AND GOC.GNC_OI_ID=GNC.GNC_OI_ID AND upper(GNC.GNC_SL_NAME) ='" + EscapeSql(i_className.ToUpper()) + "' " + sFilterOIDExt, "T_GENERICOBJECT_GNO.GNO_SL_CODE");
+            return Objects;
         }
         /// <summary>
         /// Retourne tous les objets  par Classe avec héritage.
@@ -200,7 +200,7 @@ namespace Melreza.Data.Generic
             {
                 sFilterOIDExt = " AND GNO.GNO_OI_IDEXT  IN ('" + EscapeSql(i_filterOIDExt).Replace(";", "','") + "')";
             }
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
 
             string sObjects = string.Empty;
             if (i_objectsOid != string.Empty)
@@ -230,8 +230,8 @@ namespace Melreza.Data.Generic
             {
                 sQuery = sQuery.Replace(":ApplicationTable:", string.Empty).Replace(":ApplicationCond:", string.Empty);
             }
-            Columns.LoadBySQL(sQuery, string.Empty);
-            return Columns;
+            Objects.LoadBySQL(sQuery, string.Empty);
+            return Objects;
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace Melreza.Data.Generic
                 sFilterOIDExt = " AND GNO.GNO_OI_IDEXT  IN ('" + EscapeSql(i_filterOIDExt).Replace(";", "','") + "')";
             }
 
-            TDAL Columns = new TDAL(i_section);
+            TDAL DBExecute = new TDAL(i_section);
             string sObjects = string.Empty;
             if (i_objectsOid != string.Empty)
                 sObjects = " AND GNO.GNO_OI_ID  IN ('" + EscapeSql(i_objectsOid).Replace(";", "','") + "')";
@@ -282,7 +282,7 @@ namespace Melreza.Data.Generic
             {
                 sQuery = sQuery.Replace(":ApplicationTable:",string.Empty).Replace(":ApplicationCond:",string.Empty);
             }
-            return Columns.LoadDataTableBySQL(sQuery, -1, -1);
+            return DBExecute.LoadDataTableBySQL(sQuery, -1, -1);
         }
 
         /// <summary>
@@ -297,9 +297,9 @@ namespace Melreza.Data.Generic
                 sFilterOIDExt = EscapeSql(i_filterOIDExt).Replace(";", "','");
                 sFilterOIDExt = "AND T_GENERICOBJECT_GNO.GNO_OI_IDEXT  IN ('" + sFilterOIDExt + "')";
             }         
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt, "GNO_SL_CODE");
-            return Columns;           
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt, "GNO_SL_CODE");
+            return Objects;           
         }
 
         /// <summary>
@@ -321,9 +321,9 @@ namespace Melreza.Data.Generic
             }
             
             
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt, "GNO_SL_CODE");
-            return Columns;
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt, "GNO_SL_CODE");
+            return Objects;
         }
 
         /// <summary>
@@ -347,8 +347,8 @@ namespace Melreza.Data.Generic
                 sFilterOIDExt = sFilterOIDExt + " AND GNO_SL_METAKEY2 = '" + EscapeSql(i_Meta2) + "' ";
             }
 
-            TDAL Columns = new TDAL(i_section);
-            return (int)Columns.ExecuteScalar("SELECT COUNT(*) FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt);
+            TDAL DBExecute = new TDAL(i_section);
+            return (int)DBExecute.ExecuteScalar("SELECT COUNT(*) FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt);
             
         }
 
@@ -372,9 +372,9 @@ namespace Melreza.Data.Generic
             {
                 sFilterOIDExt = sFilterOIDExt + " AND GNO_SL_METAKEY2 = '" + EscapeSql(i_Meta2) + "' ";
             }
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL(i_StartIndice,i_StopIndice,"SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt, i_order);
-            return Columns;
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL(i_StartIndice,i_StopIndice,"SELECT T_GENERICOBJECT_GNO.* FROM T_GENERICOBJECT_GNO(nolock),T_GENERICTYPE_GTY GTY(nolock) WHERE  T_GENERICOBJECT_GNO.GTY_OI_ID=GTY.GTY_OI_ID AND upper(GTY.GTY_SL_NAME) ='" + EscapeSql(i_typeName.ToUpper()) + "' " + sFilterOIDExt, i_order);
+            return Objects;
         
         }
 
@@ -384,7 +384,7 @@ namespace Melreza.Data.Generic
         /// <returns></returns>
         public static GenericObjectClass GetObjectsFromMultivaluateValue(string i_section,string i_MultivaluateValue)
         {
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
             if (i_MultivaluateValue != string.Empty)
             {
                 string gotoSelect = i_MultivaluateValue.Replace(";", ",");
@@ -392,16 +392,16 @@ namespace Melreza.Data.Generic
                 {
                     gotoSelect = EscapeSql(gotoSelect).Replace(",", "','");
                     gotoSelect = "'" + gotoSelect + "'";
-                    Columns.LoadIN(gotoSelect, string.Empty);
+                    Objects.LoadIN(gotoSelect, string.Empty);
                 }
                 else
-                    Columns.LoadEmpty();
+                    Objects.LoadEmpty();
             }
-            return Columns;
+            return Objects;
         }
         public static DataTable GetAllObjectsOidsByUserAndType(string i_section, Guid i_typeOid, string UserOid, int max)
         {
-            TDAL Columns = new TDAL(i_section);
+            TDAL DBExecute = new TDAL(i_section);
             string sQuery = @"SELECT distinct  top :max: T_GENERICOBJECT_GNO.GNO_OI_ID, 
                                 T_GENERICOBJECT_GNO.GTY_OI_ID , T_GENERICOBJECT_GNO.GNO_DT_UPDATED 
                         FROM T_GENERICOBJECT_GNO(nolock),T_USEROBJECT_USO(nolock),T_GENERICTYPE_GTY(nolock) 
@@ -410,20 +410,20 @@ namespace Melreza.Data.Generic
                             AND isnull(T_GENERICOBJECT_GNO.SNC_NM_CODE,1)<>4
                             AND  isnull(T_GENERICTYPE_GTY.GTY_BL_ISBASETYPE,0)=0
                             AND  T_GENERICOBJECT_GNO.GTY_OI_ID=':gty_oi_id:' ORDER BY T_GENERICOBJECT_GNO.GNO_DT_UPDATED DESC";
-            DataTable data = Columns.LoadDataTableBySQL(sQuery.Replace(":max:", max.ToString()).Replace(":usr_oi_id:", EscapeSql(UserOid)).Replace(":gty_oi_id:", i_typeOid.ToString()), -1, -1);
+            DataTable data = DBExecute.LoadDataTableBySQL(sQuery.Replace(":max:", max.ToString()).Replace(":usr_oi_id:", EscapeSql(UserOid)).Replace(":gty_oi_id:", i_typeOid.ToString()), -1, -1);
             return data;
         }
 
         public static DataTable GetAllObjectsOidsByType(string i_section,string i_typeOid)
         {
 
-            TDAL Columns = new TDAL(i_section);
+            TDAL DBExecute = new TDAL(i_section);
             string sQuery = @"SELECT distinct T_GENERICOBJECT_GNO.GNO_OI_ID, 
                                 T_GENERICOBJECT_GNO.GTY_OI_ID , T_GENERICOBJECT_GNO.GNO_DT_UPDATED 
                         FROM T_GENERICOBJECT_GNO(nolock)
                         WHERE  isnull(T_GENERICOBJECT_GNO.SNC_NM_CODE,1)<>4
                             AND  T_GENERICOBJECT_GNO.GTY_OI_ID IN (:gty_oi_id:) ";
-            DataTable data = Columns.LoadDataTableBySQL(sQuery.Replace(":gty_oi_id:", i_typeOid.ToString()), -1, -1);
+            DataTable data = DBExecute.LoadDataTableBySQL(sQuery.Replace(":gty_oi_id:", i_typeOid.ToString()), -1, -1);
             return data;
         }
 
@@ -495,11 +495,11 @@ namespace Melreza.Data.Generic
         }
         public static GenericObjectClass GetAllObjectsByApplication(string i_section, Guid i_ApplicationOid, string i_Filter)
         {
-            GenericObjectClass Columns = new GenericObjectClass(i_section);
-            Columns.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* \r\n                                                    FROM T_GENERICOBJECT_GNO(nolock)                                                         \r\n                                                          inner join T_GENERICOBJECTCLASS_GOC GOC(nolock) on T_GENERICOBJECT_GNO.GNO_OI_ID=GOC.GNO_OI_ID \r\n                                                          inner join T_GENERICAPPLICATIONCLASS GNAGNC(nolock) on GOC.GNC_OI_ID=GNAGNC.GNC_OI_ID" +
+            GenericObjectClass Objects = new GenericObjectClass(i_section);
+            Objects.LoadBySQL("SELECT T_GENERICOBJECT_GNO.* \r\n                                                    FROM T_GENERICOBJECT_GNO(nolock)                                                         \r\n                                                          inner join T_GENERICOBJECTCLASS_GOC GOC(nolock) on T_GENERICOBJECT_GNO.GNO_OI_ID=GOC.GNO_OI_ID \r\n                                                          inner join T_GENERICAPPLICATIONCLASS GNAGNC(nolock) on GOC.GNC_OI_ID=GNAGNC.GNC_OI_ID" +
                 "\r\n                                                    WHERE" +
                 "\r\n                                                        GNAGNC.GNA_OI_ID ='" + i_ApplicationOid.ToString() + "' AND  GNO_SL_CODE like '%" + EscapeSql(i_Filter) + "%'", string.Empty);
-            return Columns;
+            return Objects;
         }
 
         public static bool GetAttributesOfObjectCascading(Guid i_ObjectOid, List<string> iResult, string i_section)
@@ -540,8 +540,8 @@ namespace Melreza.Data.Generic
                                     left outer  join T_GENERICOBJECTCLASS_GOC GOC(nolock) on  GOC.GNO_OI_ID=GNO.GNO_OI_ID 
                                 WHERE (GNO.SNC_NM_CODE<>4 or  GNO.SNC_NM_CODE is null) :filter: ORDER BY GNO_SL_CODE";
             getSQL = getSQL.Replace(":filter:",i_Filter);
-            TDAL Columns = new TDAL(i_section);
-            DataTable data = Columns.LoadDataTableBySQL(getSQL,-1,-1);
+            TDAL DBExecute = new TDAL(i_section);
+            DataTable data = DBExecute.LoadDataTableBySQL(getSQL,-1,-1);
             return data;
         }
 
@@ -561,8 +561,8 @@ namespace Melreza.Data.Generic
                                     left outer  join T_GENERICOBJECTCLASS_GOC GOC(nolock) on  GOC.GNO_OI_ID=GNO.GNO_OI_ID 
                                 WHERE (GNO.SNC_NM_CODE<>4 or  GNO.SNC_NM_CODE is null) :filter: ORDER BY GNO_SL_CODE";
             getSQL = getSQL.Replace(":filter:", i_Filter);
-            TDAL Columns = new TDAL(i_section);
-            DataTable data = Columns.LoadDataTableBySQL(getSQL, -1, -1);
+            TDAL DBExecute = new TDAL(i_section);
+            DataTable data = DBExecute.LoadDataTableBySQL(getSQL, -1, -1);
             return data;
         }
 

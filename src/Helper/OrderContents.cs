@@ -25,12 +25,12 @@ namespace Melreza.Data.Generic.Helper
         }
         public OrderContents(Guid Order_Id, string TypeName, CultureInfo LanguageCode)
         {
-            GenericType typeName = GenericType.GetTypeByName(K_SECTION, TypeName);
-            if (typeName.IsValid)
+            GenericType type = GenericType.GetTypeByName(K_SECTION, TypeName);
+            if (type.IsValid)
             {
                 _contents = new OrderContentCollection();
                 _externalId = Order_Id;
-                _typeId = typeName.Oid;           
+                _typeId = type.Oid;           
                 _contents = GenericAttributeValueClass.GetAttributeValueForExternalObject(Order_Id, _typeId, LanguageCode, K_SECTION);
             }
 
@@ -47,10 +47,10 @@ namespace Melreza.Data.Generic.Helper
         }
         public static DataTable GetContents(Guid OrderId, string TypeName, CultureInfo LanguageCode)
         {
-            GenericType typeName = GenericType.GetTypeByName(K_SECTION, TypeName);
-            if (typeName.IsValid)
+            GenericType type = GenericType.GetTypeByName(K_SECTION, TypeName);
+            if (type.IsValid)
             {
-                return GenericAttributeValueClass.GetDataContentsForExternalObject(OrderId, typeName.Oid, LanguageCode, K_SECTION);
+                return GenericAttributeValueClass.GetDataContentsForExternalObject(OrderId, type.Oid, LanguageCode, K_SECTION);
             }
             else
                 return null;
