@@ -52,11 +52,7 @@ namespace Melreza.Data.Generic
         public void LoadCompositions(bool pForceLoad)
 		{
 			//test si on dispose d'un chargement préalable
-			if (!pForceLoad && (_ht_composants.ContainsKey("T_GENERICOBJECT_GNO")) && ((GenericObjectClass)_ht_composants["T_GENERICOBJECT_GNO"]).Count > 0 && _ht_composants["T_GENERICOBJECT_GNO"] == m_Compositions) 
-			{
-				m_Compositions = (GenericObjectClass)_ht_composants["T_GENERICOBJECT_GNO"];
-			}
-			else if (m_Compositions == null || pForceLoad)   
+			if (m_Compositions == null || pForceLoad)   
 			{
 				m_Compositions = new GenericObjectClass(Class._s_section_name);
 				string lc = string.Empty;
@@ -100,11 +96,7 @@ namespace Melreza.Data.Generic
 		public void LoadComponents(bool pForceLoad)
 		{
 			//test si on dispose d'un chargement préalable
-			if (!pForceLoad && (_ht_composants.ContainsKey("T_GENERICOBJECT_GNO")) && ((GenericObjectClass)_ht_composants["T_GENERICOBJECT_GNO"]).Count > 0 && _ht_composants["T_GENERICOBJECT_GNO"] == m_Agregats) 
-			{
-				m_Agregats = (GenericObjectClass)_ht_composants["T_GENERICOBJECT_GNO"];
-			}
-			else if (m_Agregats == null || pForceLoad)   
+			if (m_Agregats == null || pForceLoad)   
 			{
 				m_Agregats = new GenericObjectClass(Class._s_section_name);
 				string lc = string.Empty;
