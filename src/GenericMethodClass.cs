@@ -715,7 +715,8 @@ namespace Melreza.Data.Generic
 			if (pType.IsValid)
 			{
 				GenericMethodClass o_methodCollection = new GenericMethodClass(i_section);
-				o_methodCollection.Load(GenericMethodClass.PropertyColumnNames.Name + "='" + EscapeSqlValue(i_name) + "'", string.Empty);
+				o_methodCollection.Load(GenericMethodClass.PropertyColumnNames.Name + "='" + EscapeSqlValue(i_name) + "'" +
+					" AND GME_OI_ID IN (SELECT GME_OI_ID FROM " + GenericMethodTypeClass.TableName + " WHERE GTY_OI_ID='" + pType.Oid + "')", string.Empty);
 				if (o_methodCollection.Count > 0) return o_methodCollection[0];
 			}
 			return null;

@@ -127,7 +127,8 @@ namespace Melreza.Data.Generic
                 if (o_object == null)
                 {
                     o_object = new GenericMethodType(this);
-                    GetObject(oid, o_object);
+                    if (!GetObject(oid, o_object))
+                        o_object = null;
                 }
 
                 return o_object;

@@ -69,6 +69,14 @@ namespace Melreza.Data.Generic.Tests
             o_found.ExecuteMethod(o_parameters);
             Assert.True(o_parameters.ContainsKey("ran"));
             Assert.Equal("hello Ann", o_found.ExecuteStaticMethod(new object[] { "Ann" }));
+
+            GenericType o_invoice = Model.Type("INVOICE");
+            GenericMethod o_other = Method("Greet", PluginAssembly, typeof(RecordingMethod).FullName);
+            o_other.AddType(o_invoice.Oid);
+            o_other.Save();
+            Assert.Equal(o_other.Oid, GenericMethod.GetMethodByName(Section, o_invoice, "Greet").Oid);
+            Assert.Equal(o_method.Oid, GenericMethod.GetMethodByName(Section, o_type, "Greet").Oid);
+            Assert.Null(o_type.MethodsType[Guid.NewGuid()]);
         }
 
         [Fact]
