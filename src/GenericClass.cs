@@ -102,7 +102,7 @@ namespace Melreza.Data.Generic
 		public Guid ClassId
 		{
 			get { return (Guid) GetAttribute("GNC_OI_ID", Guid.Empty); }
-			set { SetAttribute("GNC_OI_ID", Guid.Empty); }
+			set { SetAttribute("GNC_OI_ID", value); }
 		}
 		#endregion Attributs
         #region Composites

@@ -512,6 +512,7 @@ namespace Melreza.Data.Generic
 				{
 					if (v_attribute.IsComposition)
 						this.LoadCompositions(false);
+					v_object.StringValue = v_object.StringValue.Replace("'" + i_DeletedValue + "'", i_DeletedValue);
 					v_object.StringValue = v_object.StringValue.Replace(";" + i_DeletedValue, string.Empty);
 					v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue + ";", string.Empty);
 					v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue, string.Empty);
@@ -539,6 +540,7 @@ namespace Melreza.Data.Generic
 					{
 						if (v_attribute.IsComposition)
 							this.LoadCompositions(false);
+						v_object.StringValue = v_object.StringValue.Replace("'" + i_DeletedValue + "'", i_DeletedValue);
 						v_object.StringValue = v_object.StringValue.Replace(";" + i_DeletedValue, string.Empty);
 						v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue + ";", string.Empty);
 						v_object.StringValue = v_object.StringValue.Replace(i_DeletedValue, string.Empty);

@@ -44,6 +44,13 @@ namespace Melreza.Data.Generic.Tests
             o_read.Save();
             Assert.Equal(new List<string> { "PENCIL" }, ObjectTests.Codes(GenericClass.GetClassByName(Section, "CATALOG").GetObjects()));
 
+            GenericClass o_chosen = new GenericClass(new GenericClassClass(Section));
+            Guid o_chosenId = Guid.NewGuid();
+            o_chosen.ClassId = o_chosenId;
+            o_chosen.Name = "CHOSEN";
+            o_chosen.Save();
+            Assert.Equal("CHOSEN", new GenericClass(o_chosenId, Section).Name);
+
             GenericObjectClass o_unknown = GenericClass.GetObjects(Section, "NO CLASS");
             Assert.True(o_unknown.IsValid);
             Assert.Equal(0, o_unknown.Count);

@@ -86,7 +86,7 @@ namespace Melreza.Data.Generic.Tests
             GenericAttribute o_wheels = Model.Attribute(o_bikeType, "WHEELS", o_wheelType, "0,n", true);
             GenericAttribute o_owner = Model.Attribute(o_bikeType, "OWNER", o_personType);
             GenericObject o_front = Model.Object(o_wheelType, "FRONT");
-            Model.Object(o_wheelType, "REAR");
+            GenericObject o_rear = Model.Object(o_wheelType, "REAR");
             GenericObject o_bike = Model.Object(o_bikeType, "BIKE-1");
 
             o_bike.SetAttribute(o_wheels.Oid, GenericObjectClass.GetAllObjectsByType(Section, string.Empty, "WHEEL"), Model.French);
@@ -108,6 +108,7 @@ namespace Melreza.Data.Generic.Tests
             o_read.Save();
             Assert.False(new GenericObject(o_front.Oid, Section).IsValid);
             Assert.Equal(new List<string> { "REAR" }, Codes(new GenericObject(o_bike.Oid, Section).Compositions));
+            Assert.Equal("'" + o_rear.Oid + "'", new GenericObject(o_bike.Oid, Section).GetAttribute("WHEELS", Model.French));
         }
 
         [Fact]
