@@ -35,7 +35,8 @@ namespace Melreza.Data.Generic.Helper
         public object GetContent(System.Guid ContentId)
         {
             GenericAttributeValue _at = new GenericAttributeValue(_contents);
-            _contents.GetObject(ContentId, _at);
+            if (_contents != null)
+                _contents.GetObject(ContentId, _at);
 
             if (_at.IsValid)
             {

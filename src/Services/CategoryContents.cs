@@ -79,7 +79,8 @@ namespace Melreza.Data.Generic.Services
         public object GetContent(Guid ContentId)
         {
             GenericAttributeValue _at = new GenericAttributeValue(_contents);
-            _contents.GetObject(ContentId, _at);
+            if (_contents != null)
+                _contents.GetObject(ContentId, _at);
 
             if (_at.IsValid)
             {

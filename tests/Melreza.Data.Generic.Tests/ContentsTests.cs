@@ -260,6 +260,8 @@ namespace Melreza.Data.Generic.Tests
             Guid o_entity = Guid.NewGuid();
             Assert.Null(new CategoryContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
             Assert.Null(new ProductContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
+            Assert.Null(new CategoryContents(o_entity, "NO SUCH TYPE", Model.French).GetContent(_data.Name.Oid));
+            Assert.Null(new ProductContents(o_entity, "NO SUCH TYPE", Model.French).GetContent(_data.Name.Oid));
             Assert.Null(new CustomerContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
             Assert.Null(new SaleContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
             Assert.Null(new OrderContents(o_entity, "NO SUCH TYPE", Model.French).GetContents());
